@@ -1,0 +1,11 @@
+/// <summary>
+/// Purchased is 0 and is therefore the default value of this type.
+/// </summary>
+public enum InAppPurchaseState {
+
+	Purchased,
+	Failed,
+	Deferred,
+	Restored
+
+}

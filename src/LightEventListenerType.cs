@@ -1,0 +1,9 @@
+/// <summary>
+/// OnEnter is 0 and is therefore the default value of this type.
+/// </summary>
+public enum LightEventListenerType
+{
+  OnEnter,
+  OnStay,
+  OnExit
+}

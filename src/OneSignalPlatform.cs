@@ -1,0 +1,22 @@
+using System.CodeDom;
+using System.Collections.Generic;
+using OneSignalPush.MiniJSON;
+using UnityEngine;
+
+/// <summary>
+/// Each platform backend implements every member; GetTags and IdsAvailable return void, so any
+/// result must come back another way.
+/// </summary>
+public interface OneSignalPlatform
+{
+    void SetLogLevel(OneSignal.LOG_LEVEL logLevel, OneSignal.LOG_LEVEL visualLevel);
+    void RegisterForPushNotifications();
+    void SendTag(string tagName, string tagValue);
+    void SendTags(IDictionary<string, string> tags);
+    void GetTags();
+    void DeleteTag(string key);
+    void DeleteTags(IList<string> keys);
+    void OnApplicationPause(bool paused);
+    void IdsAvailable();
+    void FireNotificationReceivedEvent(string jsonString, OneSignal.NotificationReceived notificationReceived);
+}

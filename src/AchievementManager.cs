@@ -790,7 +790,7 @@ public class AchievementManager : MonoBehaviour
 	void CheckPelbenoTitle()
 	{
 		int willFill = 0;
-		string message = GetTitleMessage( TrophyTitles.Pelbeno );
+		string message = GetTitleMessage( TrophyTitles.Daimaku );
 		
 		if( message == "False" )
 		{
@@ -811,7 +811,7 @@ public class AchievementManager : MonoBehaviour
 			
 			if( willFill > 0 )
 			{
-				ReWriteProgress( TrophyTitles.Pelbeno, willFill );
+				ReWriteProgress( TrophyTitles.Daimaku, willFill );
 			}
 		}
 	}

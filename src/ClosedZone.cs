@@ -50,7 +50,7 @@ public class ClosedZone : MonoBehaviour {
 	bool AllWayClosed(){
 		bool AllClosed = true;
 		foreach (Transform door in SlidingDoors) {
-			if(door.GetComponent<LeverDoorFSM>().sState != LeverDoorFSM.States.Closed){
+			if(door.GetComponent<LeverDoorFSM>().sState != SlidingDoorState.closed){
 				AllClosed = false;
 			}
 		}

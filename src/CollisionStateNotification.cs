@@ -3,8 +3,6 @@ using UnityEngine;
 // Use to notify others which objects are entering the trigger of this GameObject.
 // usually attach to a close door, or to a switch button
 
-public enum WhoInsideCollision {None = 0, MainCharacter, Enemy};
-
 /// <summary>
 /// Tracks one occupant of this trigger. Only the main character, or a "lamp_guards" guard in the
 /// open_switch state, is ever recorded; every other collider is ignored.

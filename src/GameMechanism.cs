@@ -131,9 +131,9 @@ public class GameMechanism : MonoBehaviour {
 		timeUI.gameObject.SetActive(false);
 		tapUI.gameObject.SetActive(false);
 
-		// Free mode shows both counters and time attack shows only time. Every other mode shows
+		// Normal mode shows both counters and time attack shows only time. Every other mode shows
 		// only taps.
-		if(gMode==GameMode.free_mode){
+		if(gMode==GameMode.normal){
 			timeUI.gameObject.SetActive(true);
 			tapUI.gameObject.SetActive(true);
 		}else if(gMode==GameMode.time_attack){

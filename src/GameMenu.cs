@@ -101,7 +101,7 @@ public class GameMenu : MonoBehaviour {
 
 	public void ZoomInAndOut(){
 
-		if(camM.camState == CameraState.zoom_normal){
+		if(camM.camState == CameraState.extended){
 			Camera.main.GetComponent<CamMovement>().GoZoomExtend(false);
 			zoomExtended = false;
 		}
@@ -150,7 +150,7 @@ public class GameMenu : MonoBehaviour {
 	}
 
 	void ZoomSpriteUpdate(){
-		if(camM.camState == CameraState.zoom_normal){
+		if(camM.camState == CameraState.extended){
 			Buttons[0].GetComponent<UISprite>().spriteName = "zoom_in_icon";
 		}
 		else if(camM.camState == CameraState.zoom_in){

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using BehaviorDesigner.Runtime;
 
 /// <summary>
 /// Collects what the guard sees each call of GetTargetInSight through fan-shaped raycasts; lamps
@@ -320,7 +321,7 @@ public class GuardLightDetection : MonoBehaviour {
 	}
 
 	public void ActivateFaceUI(GuardFaceIcon face){
-		if(face == GuardFaceIcon.caught){
+		if(face == GuardFaceIcon.exclamation){
 			faceIconInstance.GetComponent<UISprite>().spriteName = "exclamation";
 			faceIconInstance.GetComponent<TweenAlpha>().PlayForward();
 			iconCount.SetActive(false);
@@ -346,7 +347,7 @@ public class GuardLightDetection : MonoBehaviour {
 			faceIconInstance.GetComponent<TweenAlpha>().PlayForward();
 			iconCount.GetComponent<UILabel>().text = count.ToString();
 			iconCount.SetActive(true);
-		}else if(face == GuardFaceIcon.caught){
+		}else if(face == GuardFaceIcon.exclamation){
 			faceIconInstance.GetComponent<UISprite>().spriteName = "exclamation";
 			faceIconInstance.GetComponent<TweenAlpha>().PlayForward();
 			iconCount.SetActive(false);

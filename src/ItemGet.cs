@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public enum GameItems { others, battery1, battery2, gun, bullet, first_aid }
-
 /// <summary>
 /// A pickup is collected only when Ready is set, its kind is not others, and the touching collider
 /// is the main character's own transform.

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum LampState{on = 0, broken, off};
-
 
 /// <summary>
 /// Lamp state machine; Update runs the per-frame handler for currentState, and the Enter methods

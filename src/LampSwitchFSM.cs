@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum SwitchType{lamp, siren, sliding_door, sliding_door_siren};
-
 
 /// <summary>
 /// Lever that the player or an enemy holds to toggle a lamp, siren or sliding door, showing a fill

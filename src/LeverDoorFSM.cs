@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public enum SlidingDoorState{closed, closing, opened, opening};
-
 
 /// <summary>
 /// Sliding door driven by levers; after opening it counts down OpenTime seconds, then switches its

@@ -25,7 +25,7 @@ public class LightDectector : MonoBehaviour {
         startPos = transform.position + offestHeight;
         newRay = new Ray(startPos, rayDir);
 
-        gm = GameObject.Find("GamePlay").GetComponent<GameMechanism>();
+        gm = GameObject.Find("GameManager").GetComponent<GameMechanism>();
     }
 
     // Idea using trigger

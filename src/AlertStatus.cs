@@ -1,0 +1,5 @@
+public enum AlertStatus {
+	nothing,
+	whole_alert,
+	informed_alert
+}

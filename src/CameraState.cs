@@ -1,0 +1,5 @@
+public enum CameraState {
+	zoom_in,
+	extended,
+	wait
+}

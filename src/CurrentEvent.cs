@@ -1,0 +1,6 @@
+public enum CurrentEvent {
+	Nothing,
+	OpenDoor,
+	OpenWaterGate,
+	FartAble
+}

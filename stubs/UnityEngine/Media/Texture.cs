@@ -1,0 +1,35 @@
+// Stand-in for Unity's Texture and RenderTexture: sizes only, no pixels.
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		public int width, height;
+	}
+
+	public sealed class RenderTexture : Texture
+	{
+		public int depth;
+
+		public RenderTexture(int width, int height, int depth)
+		{
+			this.width = width;
+			this.height = height;
+			this.depth = depth;
+		}
+
+		// No video memory to allocate.
+		public bool Create()
+		{
+			return true;
+		}
+
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
+		{
+			return new RenderTexture(width, height, depthBuffer);
+		}
+
+		public static void ReleaseTemporary(RenderTexture temp)
+		{
+		}
+	}
+}

@@ -1,5 +1,6 @@
 // Stand-in for Stan's Assets Android Native GooglePlayManager: an in-memory achievements and leaderboard service; the real Google Play service is not rebuilt.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,7 +17,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 
 	public void loadAchievements()
 	{
-		ActionAchievementsLoaded(new GooglePlayResult());
+		Answer(() => ActionAchievementsLoaded(new GooglePlayResult()));
 	}
 
 	public GPAchievement GetAchievement(string achievementId)
@@ -54,7 +55,8 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		{
 			a.state = GPAchievementState.STATE_UNLOCKED;
 		}
-		ActionAchievementUpdated(new GP_GamesResult { achievementId = a.id, response = unlock && !was ? GP_GamesStatusCodes.STATUS_ACHIEVEMENT_UNLOCKED : GP_GamesStatusCodes.STATUS_OK });
+		GP_GamesResult r = new GP_GamesResult { achievementId = a.id, response = unlock && !was ? GP_GamesStatusCodes.STATUS_ACHIEVEMENT_UNLOCKED : GP_GamesStatusCodes.STATUS_OK };
+		Answer(() => ActionAchievementUpdated(r));
 	}
 
 	// Keeps the player's best score; a board is created on its first score.
@@ -78,12 +80,24 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 				lb.PlayerScore = score;
 			}
 		}
-		ActionScoreSubmited(r);
+		Answer(() => ActionScoreSubmited(r));
 	}
 
 	public void loadLeaderBoards()
 	{
-		ActionLeaderboardsLoaded(new GooglePlayResult());
+		Answer(() => ActionLeaderboardsLoaded(new GooglePlayResult()));
+	}
+
+	// The service answers on a later frame, as over the network.
+	void Answer(Action answer)
+	{
+		StartCoroutine(Later(answer));
+	}
+
+	IEnumerator Later(Action answer)
+	{
+		yield return null;
+		answer();
 	}
 
 	public GPLeaderBoard GetLeaderBoard(string leaderboardId)

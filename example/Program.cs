@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: load SCENE | tap X Z | press W | release W | click W | drag W DX | key KEY | mic LOUDNESS | wait SECONDS | show NAME | quit";
+	const string Help = "commands: load SCENE | tap X Z | press W | release W | click W | drag W DX | key KEY | hold KEY [X Z] | free KEY | mic LOUDNESS | wait SECONDS | show NAME | quit";
 
 	public static int Main(string[] args)
 	{
@@ -52,6 +52,11 @@ public static class Program
 		return float.Parse(s, CultureInfo.InvariantCulture);
 	}
 
+	static KeyCode Key(string name)
+	{
+		return (KeyCode)Enum.Parse(typeof(KeyCode), name);
+	}
+
 	static GameObject Find(string name)
 	{
 		GameObject go = GameObject.Find(name);
@@ -88,7 +93,19 @@ public static class Program
 				Scenes.Drag(w[1], F(w[2]));
 				break;
 			case "key":
-				Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
+				Host.PressKey(Key(w[1]));
+				Host.Step();
+				break;
+			case "hold":
+				if (w.Length > 3)
+				{
+					Scenes.Aim(new Vector3(F(w[2]), 0, F(w[3])));
+				}
+				Host.HoldKey(Key(w[1]), true);
+				Host.Step();
+				break;
+			case "free":
+				Host.HoldKey(Key(w[1]), false);
 				Host.Step();
 				break;
 			case "mic":

@@ -79,10 +79,15 @@ public static partial class Scenes
 		Host.Step();
 	}
 
-	public static void Tap(Vector3 world)
+	public static void Aim(Vector3 world)
 	{
 		Vector3 v = Camera.main.WorldToViewportPoint(world);
 		Host.MousePosition = new Vector3(v.x * Screen.width, v.y * Screen.height, 0);
+	}
+
+	public static void Tap(Vector3 world)
+	{
+		Aim(world);
 		Host.HoldKey(KeyCode.Mouse0, true);
 		Host.Step();
 		Host.HoldKey(KeyCode.Mouse0, false);

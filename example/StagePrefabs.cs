@@ -4,8 +4,8 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	// Layers the scripts compare or mask: UI 8, lamp light 9, fellows 10, guards 11, floor 12, bulbs 14, exit 15, locked doors 23.
-	const int LightLayer = 9, FellowLayer = 10, GuardLayer = 11, FloorLayer = 12, BulbLayer = 14, ExitLayer = 15, DoorLayer = 23;
+	// Layers the scripts compare or mask: UI 8, lamp light 9, fellows 10, guards 11, floor 12, walls 13, bulbs 14, exit 15, items 16, locked doors 23.
+	const int LightLayer = 9, FellowLayer = 10, GuardLayer = 11, FloorLayer = 12, WallLayer = 13, BulbLayer = 14, ExitLayer = 15, ItemLayer = 16, DoorLayer = 23;
 	static GameObject leaderPrefab, soundSphere, hudText, sparks, lockIcon, guardLockIcon, gateIcon, leverIcon, smallLeverIcon, countdown, faceIcon, exitLock;
 	static GameObject startPanel, endPanel, mainPanel;
 
@@ -16,13 +16,13 @@ public static partial class Scenes
 		reach.gameObject.AddComponent<AudioSource>();
 		Paint(reach.gameObject);
 		reach.gameObject.AddComponent<SphereCollider>().isTrigger = true;
-		reach.Step = Clip("step");
-		reach.Rock = Clip("rock");
-		reach.OpenDoor = Clip("open_door");
-		reach.CloseDoor = Clip("close_door");
-		reach.GlassBroken = Clip("glass_broken");
-		reach.SlidingDoor = Clip("sliding_door");
-		reach.Lever = Clip("lever");
+		reach.Step = Sfx("step");
+		reach.Rock = Sfx("rock");
+		reach.OpenDoor = Sfx("open_door");
+		reach.CloseDoor = Sfx("close_door");
+		reach.GlassBroken = Sfx("glass_broken");
+		reach.SlidingDoor = Sfx("sliding_door");
+		reach.Lever = Sfx("lever");
 		GameObject pond = Host.NewPrefab("sound_repond");
 		pond.AddComponent<SoundRepondOut>();
 		Paint(pond);
@@ -95,7 +95,7 @@ public static partial class Scenes
 		Sounds(go, "hurt", "heal");
 		go.AddComponent<CreateAFollower>();
 		go.AddComponent<FollowOrderController>();
-		go.AddComponent<ItemDiscover>().CaptureMask = Layers(0);
+		go.AddComponent<ItemDiscover>().CaptureMask = Layers(ItemLayer);
 		ClipEvents steps = go.AddComponent<ClipEvents>();
 		steps.Clip = "sneaking";
 		steps.Length = 0.6f;
@@ -117,7 +117,7 @@ public static partial class Scenes
 		Obj("path_line", go).AddComponent<LineRenderer>();
 	}
 
-	// GenGameGUI's three panels: the start (ready, hint, mode, limits), the end (results and its buttons) and the main (items, HP, counters, menu).
+	// GenGameGUI's three panels: the start (ready, hint, mode, limits), the end (results, badges, its buttons) and the main (items, HP, counters, menu).
 	static void StagePanels()
 	{
 		startPanel = Host.NewPrefab("start_panel");
@@ -139,15 +139,22 @@ public static partial class Scenes
 		endPanel.AddComponent<UIPanel>();
 		endPanel.AddComponent<TweenAlpha>().enabled = false;
 		endPanel.GetComponent<TweenAlpha>().from = 0;
-		foreach (string name in new string[] { "stage_mode_end", "cleared_label", "failed_label", "time_out_label", "no_way_out_label", "key_out_label" })
+		string[] labels = { "stage_mode_end", "", "cleared_label", "CLEARED", "failed_label", "FAILED", "time_out_label", "TIME OUT", "no_way_out_label", "NO WAY OUT", "key_out_label", "NO KEYS LEFT" };
+		for (int i = 0; i < labels.Length; i += 2)
 		{
-			Label(name, endPanel).gameObject.AddComponent<TweenPosition>().enabled = false;
+			Label(labels[i], endPanel, labels[i + 1]).gameObject.AddComponent<TweenPosition>().enabled = false;
 		}
 		Label("stage_num", endPanel.transform.FindChild("stage_mode_end").gameObject);
 		Label("record_label", endPanel);
 		foreach (string name in new string[] { "replay_bt", "next_bt", "return_bt" })
 		{
 			Obj(name, endPanel).AddComponent<UISprite>().gameObject.AddComponent<UIButton>();
+		}
+		GameObject badges = Obj("badges", endPanel);
+		badges.AddComponent<LevelBadgeDisplay>();
+		for (int i = 1; i <= 3; i++)
+		{
+			Fade(Obj("badge_" + i, badges).AddComponent<UISprite>());
 		}
 		Label("best", Obj("time_best", endPanel));
 		Label("best", Obj("tap_best", endPanel));
@@ -221,9 +228,10 @@ public static partial class Scenes
 		Wire(menu.Buttons[1].gameObject, menu.Restart);
 		Wire(menu.Buttons[2].gameObject, menu.ReturnMenu);
 		menu.GetComponent<TweenAlpha>().onFinished.Add(menu.ToggleButton);
+		GameObject.Find("cleared_label").GetComponent<TweenPosition>().onFinished.Add(GameObject.Find("badges").GetComponent<LevelBadgeDisplay>().ShowBadge);
 	}
 
-	// A UI icon that follows a world anchor, with a fill (or count) child first.
+	// A UI icon that follows a world anchor, with its fill sprite as first child.
 	static GameObject Icon(string name, bool pressable, string child)
 	{
 		GameObject go = Host.NewPrefab(name);
@@ -233,14 +241,7 @@ public static partial class Scenes
 		{
 			go.AddComponent<GUINotififcation>();
 		}
-		if (child != "count")
-		{
-			Obj(child, go).AddComponent<UISprite>().fillAmount = 0;
-		}
-		else
-		{
-			Obj(child, go);
-		}
+		Obj(child, go).AddComponent<UISprite>().fillAmount = 0;
 		return go;
 	}
 
@@ -271,15 +272,25 @@ public static partial class Scenes
 	}
 
 	// A character's collider: from its feet (0.2 above the floor) to 1.1, so it meets the floor zones and the rays at 0.5-1 above its feet.
+	// It moves, so it carries a (kinematic) Rigidbody as Unity needs for trigger messages.
 	static void Body(GameObject go, bool trigger)
 	{
 		Box(go, 0.6f, 1, 0.6f, trigger).center = new Vector3(0, 0.4f, 0);
+		go.AddComponent<Rigidbody>();
 	}
 
 	static void Sounds(GameObject go, params string[] clips)
 	{
 		SoundClipManager sound = go.AddComponent<SoundClipManager>();
-		sound.Clips = Array.ConvertAll(clips, Clip);
+		sound.Clips = Array.ConvertAll(clips, Sfx);
+	}
+
+	// A sound effect clip: a second long.
+	static AudioClip Sfx(string name)
+	{
+		AudioClip clip = Clip(name);
+		clip.length = 1;
+		return clip;
 	}
 
 	static int Layers(params int[] layers)

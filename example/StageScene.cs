@@ -10,24 +10,25 @@ public static partial class Scenes
 	{
 		StagePrefabs();
 		Host.RegisterScene("stage0-1", BuildStage);
+		Host.RegisterScene("stage0-2", BuildStage);
 	}
 
-	// Map (x, z): leader spawn (-8, 0); the corridor z = 0 holds key, fart, throw, screwdriver and mic items, up to the exit (8, 0).
-	// North: cell (-6, 4) behind its locked door (-6, 2.5), fart area (-8, 3), lamp (-2, 4) and lever (-2, 2), sliding door (2, 3)
-	// to the closed room (2, 4.5) and its lever (0.3, 1.8), siren (6, 4) and lever (6, 2). South: water gates (-6, -3) and (7, -3),
-	// the guard's post (0, -3) and, behind a locked door (2.5, -3), its roaming spot (4, -3).
+	// stage0-1 (and stage0-2 on the same map, so that "next stage" has a scene to load). Map (x, z): leader spawn (-8, 0); the corridor
+	// z = 0 holds key, fart, throw, screwdriver and mic items, up to the exit (8, 0). North: cell (-6, 4) behind its locked door (-6, 2.5),
+	// fart area (-8, 3), lamp (-2, 4) and lever (-2, 2), sliding door (2, 3) to the closed room (2, 4.5) and its lever (0.3, 1.8), siren
+	// (6, 4) and lever (6, 2). South: water gates (-6, -3) and (7, -3), a clickable locked store door (-3, -3), the guard's post (0, -3)
+	// and, behind a locked door (2.5, -3), its roaming spot (4, -3).
 	static void BuildStage()
 	{
 		GameObject manager = Obj("GameManager");
 		GamePlayManager play = manager.AddComponent<GamePlayManager>();
 		GameMechanism rules = manager.AddComponent<GameMechanism>();
-		play.lvNum = 1;
+		string[] stage = Application.loadedLevelName.Substring(5).Split('-');
+		play.lvNum = int.Parse(stage[0]) * 10 + int.Parse(stage[1]);
 		play.RecordHints = Environment.GetEnvironmentVariable("GAME_RECORD_HINTS") == "1";
 		play.MainCharacterPrefab = leaderPrefab.transform;
 		play.LeaderSpawnPoint = Obj("leader_spawn", null, -8).transform;
 		play.ExtraMainDoors = new Transform[0];
-		play.CellWatchingPoint = new Transform[0];
-		rules.AllySpawnPoint = new Transform[0];
 		StageItems();
 		StageUI();
 		StageCamera();
@@ -42,6 +43,7 @@ public static partial class Scenes
 		GameObject doors = Obj("doors");
 		Door(doors, "cell_door", -6, 2.5f, 0);
 		Door(doors, "guard_door", 2.5f, -3, 90);
+		StoreDoor(-3, -3);
 		GameObject fart = Obj("fart_area", null, -8, 0, 3);
 		fart.tag = "fart_area";
 		Zone(fart, 1.5f, 1.5f);
@@ -90,6 +92,7 @@ public static partial class Scenes
 	static GameObject Item(GameObject parent, string name, GameItems kind, int num, float x)
 	{
 		GameObject go = Obj(name, parent, x);
+		go.layer = ItemLayer;
 		Zone(go, 0.6f, 0.6f);
 		ItemGet get = go.AddComponent<ItemGet>();
 		get.ItemKind = kind;
@@ -169,16 +172,16 @@ public static partial class Scenes
 	static Transform Prisoner(float x, float z)
 	{
 		GameObject go = Obj("prisoner", null, x, 0.2f, z);
-		go.AddComponent<NavMeshAgent>().angularSpeed = 720;
+		NavMeshAgent agent = go.AddComponent<NavMeshAgent>();
+		agent.angularSpeed = 720;
+		agent.speed = 2.6f;
 		go.AddComponent<Animation>();
 		go.AddComponent<AudioSource>();
 		Body(go, false);
 		go.AddComponent<PrisonAnimStates>();
 		go.AddComponent<FollowATarget>().DoorMask = Layers(DoorLayer);
 		go.AddComponent<DoorDetector>().CaptureMask = Layers(DoorLayer);
-		HPManager hp = go.AddComponent<HPManager>();
-		hp.Prisoner = true;
-		hp.hpUIString = "prison_B_hp";
+		go.AddComponent<HPManager>().hpUIString = "prison_B_hp";
 		Sounds(go, "hurt", "heal");
 		go.AddComponent<BehaviorTree>();
 		go.AddComponent<SoundDetector>();
@@ -191,7 +194,6 @@ public static partial class Scenes
 	static void Door(GameObject doors, string name, float x, float z, float yaw)
 	{
 		GameObject holder = Obj(name, doors, x, 0, z);
-		holder.transform.rotation = Quaternion.Euler(0, yaw, 0);
 		GameObject hinge = Obj("hinge", holder, -0.6f);
 		GameObject panel = Obj("panel", hinge, 0.6f, 1);
 		panel.layer = DoorLayer;
@@ -200,7 +202,6 @@ public static partial class Scenes
 		Zone(zone, 2, 2);
 		OpenDoors door = zone.AddComponent<OpenDoors>();
 		door.Door = hinge.transform;
-		door.DoorCollider = panel.transform;
 		door.Arc = Obj("arc", holder).transform;
 		door.Anchor = Obj("anchor", holder, 0, 2).transform;
 		door.LockIcon = lockIcon.transform;
@@ -208,6 +209,33 @@ public static partial class Scenes
 		door.LockFX = new Transform[] { Obj("lock_fx", holder).transform };
 		door.SoundSpherePrefab = soundSphere;
 		Tween<TweenRotation>(hinge, 0.5f, door.MakeNoise).to = new Vector3(0, -90, 0);
+		holder.transform.rotation = Quaternion.Euler(0, yaw, 0);
+	}
+
+	// A door that OpenTheDoor opens when the door is clicked (its collider's click event): locked, it asks for the key held on Mouse1.
+	static void StoreDoor(float x, float z)
+	{
+		GameObject holder = Obj("store_door", null, x, 0, z);
+		GameObject hinge = Obj("hinge", holder, -0.6f);
+		GameObject panel = Obj("panel", hinge, 0.6f, 1);
+		panel.layer = WallLayer;
+		Box(panel, 1.2f, 1, 0.1f, false);
+		OpenTheDoor door = holder.AddComponent<OpenTheDoor>();
+		door.Locked = true;
+		door.Door = hinge.transform;
+		door.DoorCollider = panel.transform;
+		door.Arc = Obj("arc", holder).transform;
+		door.UIAnchor = Obj("anchor", holder, 0, 2).transform;
+		door.LockIcon = guardLockIcon.transform;
+		Tween<TweenRotation>(hinge, 0.5f, null).to = new Vector3(0, -90, 0);
+		Wire(holder, delegate
+		{
+			door.OpenThisDoor(true);
+			if (door.Locked)
+			{
+				door.SetListeningKey();
+			}
+		});
 	}
 
 	// A lever: the wire (LineRenderer) to what it controls, its trigger, the handle tween and the hold icons.
@@ -255,7 +283,6 @@ public static partial class Scenes
 		SphereCollider lit = area.AddComponent<SphereCollider>();
 		lit.radius = 2;
 		lit.isTrigger = true;
-		lamp.LampCollider = area.transform;
 		GameObject bulb = Obj("bulb", go);
 		bulb.tag = "lamp_bulb";
 		bulb.layer = BulbLayer;
@@ -362,7 +389,10 @@ public static partial class Scenes
 		T tween = go.AddComponent<T>();
 		tween.duration = duration;
 		tween.enabled = false;
-		tween.onFinished.Add(done);
+		if (done != null)
+		{
+			tween.onFinished.Add(done);
+		}
 		return tween;
 	}
 }

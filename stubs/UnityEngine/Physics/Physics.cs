@@ -69,8 +69,9 @@ namespace UnityEngine
 					Collider a = live[i], b = live[j];
 					if (!box[i].Intersects(box[j]) || a.gameObject == b.gameObject || body[i] != null && body[i] == body[j] || !Collider.Overlap(a, b))
 						continue;
+					// As in Unity, a pair reports only when one side has a Rigidbody.
 					bool trigger = a.isTrigger || b.isTrigger;
-					if (trigger || body[i] != null || body[j] != null)
+					if (body[i] != null || body[j] != null)
 						now[a.GetInstanceID() < b.GetInstanceID() ? Tuple.Create(a, b) : Tuple.Create(b, a)] = trigger;
 				}
 			}

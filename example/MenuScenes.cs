@@ -71,13 +71,12 @@ public static partial class Scenes
 		GameObject saves = MenuSaves();
 		GameObject ui = Obj("UIManager");
 		LevelSelector selector = ui.AddComponent<LevelSelector>();
-		string[] prisons = { "noob", "private", "common", "challenger", "mystery", "hell" };
 		Action[] go = { selector.GoNoobPrison, selector.GoPrivatePrison, selector.GoCommonPrison, selector.GoChallengerPrison, selector.GoMysteryPrison, selector.GoHellPrison };
 		selector.SceneBts = new Transform[6];
 		for (int i = 0; i < 6; i++)
 		{
-			GameObject bt = Button(prisons[i] + "_prison", ui, go[i]);
-			Label(prisons[i] + "_badges", Obj("badget", bt));
+			GameObject bt = Button(Prisons[i] + "_prison", ui, go[i]);
+			Label(Prisons[i] + "_badges", Obj("badget", bt));
 			Label("lv", bt);
 			selector.SceneBts[i] = bt.transform;
 		}
@@ -190,6 +189,8 @@ public static partial class Scenes
 		return loader;
 	}
 
+	static readonly string[] Prisons = { "noob", "private", "common", "challenger", "mystery", "hell" };
+
 	static BGManager MenuMusic()
 	{
 		GameObject go = Obj("BGManager");
@@ -197,13 +198,28 @@ public static partial class Scenes
 		BGManager music = go.AddComponent<BGManager>();
 		music.InCorePlay = false;
 		music.LvSelector = Clip("level_selection_theme");
-		string[] prisons = { "noob", "private", "common", "challenger", "mystery", "hell" };
 		music.GameModeLoop = new AudioClip[6];
 		for (int i = 0; i < 6; i++)
 		{
-			music.GameModeLoop[i] = Clip(prisons[i] + "_theme");
+			music.GameModeLoop[i] = Clip(Prisons[i] + "_theme");
 		}
 		return music;
+	}
+
+	// In the stage: the start theme, the prison's theme while playing, then victory or failure once.
+	static void StageMusic()
+	{
+		GameObject go = Obj("BGManager");
+		go.AddComponent<AudioSource>();
+		BGManager music = go.AddComponent<BGManager>();
+		music.Init = Clip("init_theme");
+		music.Victory = Clip("victory");
+		music.Faliure = Clip("failure");
+		music.InGameLoop = new AudioClip[6];
+		for (int i = 0; i < 6; i++)
+		{
+			music.InGameLoop[i] = Clip(Prisons[i] + "_in_game");
+		}
 	}
 
 	static AudioClip Clip(string name)

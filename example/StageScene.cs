@@ -31,6 +31,7 @@ public static partial class Scenes
 		play.ExtraMainDoors = new Transform[0];
 		StageItems();
 		StageUI();
+		StageMusic();
 		StageCamera();
 		GameObject floor = Obj("floor", null, 0, -0.55f);
 		floor.layer = FloorLayer;

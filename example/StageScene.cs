@@ -60,9 +60,8 @@ public static partial class Scenes
 		room.SlidingDoors = new Transform[] { slide.transform };
 		play.ClosingZone = new Transform[] { room.transform };
 		GameObject siren = Obj("siren", null, 6, 0, 4);
-		siren.AddComponent<AudioSource>();
-		siren.AddComponent<SpeakerFSM>();
-		Lever("siren_lever", 6, 2, SwitchType.siren, null, siren.transform);
+		siren.AddComponent<AudioSource>().clip = Clip("siren");
+		siren.AddComponent<SpeakerFSM>().Switch = Lever("siren_lever", 6, 2, SwitchType.siren, null, siren.transform).transform;
 
 		// Water gate pair, the guard, the exit.
 		OpenWaterGate gateA = Gate("gate_a", -6, -3), gateB = Gate("gate_b", 7, -3);

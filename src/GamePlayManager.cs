@@ -438,8 +438,8 @@ public class GamePlayManager : MonoBehaviour
 				}else{
 					if(orginalTimePass<=1){
 						levelInfo[SaveDataStructure.time_atk_pass.ToString()]="1";
-						badgeGot=1;
 					}
+					badgeGot=1;
 				}
 				if(perfect){
 					levelInfo[SaveDataStructure.time_atk_perfect.ToString()]="True";

@@ -4,6 +4,7 @@ public class SpeakerFSM : MonoBehaviour {
 	public SpeakerState sState = SpeakerState.off;
 	public float Duration = 10.0f;
 	public float FadeTime = 2.0f;
+	public Transform Switch;
 
 	private GamePlayManager gm;
 	private float seg;
@@ -48,6 +49,10 @@ public class SpeakerFSM : MonoBehaviour {
 				// Lets the alert wind down once the guards have calmed.
 				if (gm) {
 					gm.CancelAlert();
+				}
+				// Like a sliding door's countdown, turns its lever back off for the next pull.
+				if (Switch) {
+					Switch.GetComponent<LampSwitchFSM>().Switch_Off_Enter();
 				}
 			}
 		}

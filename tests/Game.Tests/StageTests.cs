@@ -113,9 +113,11 @@ public class StageTests
 		Assert.InRange(Gm.GetTimeLapsed(), 1f, 1.2f);
 		Assert.Equal(Gm.GetFormattedTime(Gm.GetTimeLapsed()), Text("time_counter"));
 		Assert.Equal(1, Gm.GetTapLapsed());
+		Assert.Equal("noob_in_game", Play.Find<AudioSource>("BGManager").clip.name);
 
 		Play.Do("wait 0.5");
 		Win(3);
+		Assert.Equal("victory", Play.Find<AudioSource>("BGManager").clip.name);
 		float time = Gm.GetTimeLapsed();
 		Assert.Equal(5, Gm.GetTapLapsed());
 		Assert.True(Active("cleared_label") && Active("next_bt") && Active("replay_bt") && Active("return_bt"));
@@ -144,6 +146,7 @@ public class StageTests
 		Assert.False(Active("cleared_label") || Active("next_bt"));
 		Assert.Equal(GameState.End, Gpm.CurrentGameState);
 		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal("failure", Play.Find<AudioSource>("BGManager").clip.name);
 		Vector3 fell = Leader.position;
 		string[] bodies = Saved("dead_body_list.txt")[0].Split(';');
 		Assert.Equal(2, bodies.Length);

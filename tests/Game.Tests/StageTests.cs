@@ -154,6 +154,8 @@ public class StageTests
 		Assert.EndsWith(",0", Saved()[0]);
 
 		Play.Do("click replay_bt");
+		// a replay shows an ad, and a watched ad holds the next one back
+		Assert.True(Gpm.AdShowed && Play.Find<GHDataConnector>("GHDataConnector").AdTimeCount);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(GameState.Initial, Gpm.CurrentGameState);
 		Assert.Equal(GameMode.time_attack, Gpm.GMode);

@@ -69,26 +69,13 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	public float value
-	{
-		get
-		{
-			UIWidget w = GetComponent<UIWidget>();
-			UIPanel p = GetComponent<UIPanel>();
-			return w != null ? w.alpha : p != null ? p.alpha : 1f;
-		}
-		set
-		{
-			UIWidget w = GetComponent<UIWidget>();
-			UIPanel p = GetComponent<UIPanel>();
-			if (w != null) w.alpha = value;
-			if (p != null) p.alpha = value;
-		}
-	}
-
 	protected override void Sample(float f)
 	{
-		value = Mathf.Lerp(from, to, f);
+		float value = Mathf.Lerp(from, to, f);
+		UIWidget w = GetComponent<UIWidget>();
+		UIPanel p = GetComponent<UIPanel>();
+		if (w != null) w.alpha = value;
+		if (p != null) p.alpha = value;
 	}
 }
 

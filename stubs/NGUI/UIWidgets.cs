@@ -6,12 +6,10 @@ public abstract class UIRect : MonoBehaviour
 	public class AnchorPoint
 	{
 		public float relative;
-		public float absolute;
 
 		public void Set(float relative, float absolute)
 		{
 			this.relative = relative;
-			this.absolute = absolute;
 		}
 	}
 

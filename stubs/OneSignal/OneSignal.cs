@@ -6,7 +6,6 @@ public class OneSignal : MonoBehaviour
 {
 	public enum LOG_LEVEL
 	{
-		NONE, FATAL, ERROR, WARN, INFO, DEBUG, VERBOSE
 	}
 
 	public delegate void NotificationReceived(string message, Dictionary<string, object> additionalData, bool isActive);

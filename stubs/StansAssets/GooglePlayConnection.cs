@@ -1,5 +1,4 @@
 // Stand-in for Stan's Assets Android Native GooglePlayConnection: sign-in state only; connect() signs in at once (no Google Play here).
-using UnityEngine;
 
 public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 {

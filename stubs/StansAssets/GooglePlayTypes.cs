@@ -57,13 +57,12 @@ public class GPLeaderBoard
 			return null;
 		}
 		long mine = PlayerScore.Value;
-		return new GPScore { score = mine, rank = 1 + OtherScores.FindAll(s => s > mine).Count };
+		return new GPScore { rank = 1 + OtherScores.FindAll(s => s > mine).Count };
 	}
 }
 
 public class GPScore
 {
-	public long score;
 	public int rank;
 }
 

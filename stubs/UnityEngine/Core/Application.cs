@@ -131,11 +131,6 @@ namespace UnityEngine
 			Host.Log.WriteLine(message == null ? "Null" : message.ToString());
 		}
 
-		public static void LogWarning(object message)
-		{
-			Log(message);
-		}
-
 		public static void LogError(object message)
 		{
 			Log(message);

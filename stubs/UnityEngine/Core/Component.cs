@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Component, Behaviour, MonoBehaviour, YieldInstruction, Coroutine, WaitForSeconds (engine not available here).
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -10,23 +9,17 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public string tag { get { return go.tag; } }
 
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		public T GetComponent<T>() where T : Component
 		{
 			return go.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return go.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>() where T : Component
@@ -37,11 +30,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			return go.GetComponentInChildren<T>();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component
-		{
-			return go.GetComponentsInChildren<T>(includeInactive);
 		}
 	}
 

@@ -29,7 +29,6 @@ namespace UnityEngine
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
@@ -128,12 +127,6 @@ namespace UnityEngine
 				if (g.Live && g.name == name)
 					return g;
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] a = FindGameObjectsWithTag(tag);
-			return a.Length > 0 ? a[0] : null;
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -98,11 +98,6 @@ namespace UnityEngine
 				holds.Remove(key);
 		}
 
-		public static void MouseButton(int button, bool held)
-		{
-			HoldKey(KeyCode.Mouse0 + button, held);
-		}
-
 		public static void RunFrames(int n)
 		{
 			for (int i = 0; i < n; i++)

@@ -24,18 +24,6 @@ namespace UnityEngine
 			set { localRotation = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale { get { return par == null ? localScale : Vector3.Scale(par.lossyScale, localScale); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
@@ -95,11 +83,6 @@ namespace UnityEngine
 			if (par != null)
 				p = par.InverseTransformPoint(p);
 			return Div(Quaternion.Inverse(localRotation) * (p - localPosition), localScale);
-		}
-
-		public Vector3 TransformDirection(Vector3 d)
-		{
-			return rotation * d;
 		}
 
 		static Vector3 Div(Vector3 a, Vector3 b)

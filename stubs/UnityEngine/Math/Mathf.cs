@@ -39,11 +39,6 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 
-		public static int seed
-		{
-			set { rng = new System.Random(value); }
-		}
-
 		public static int Range(int min, int max)
 		{
 			return max <= min ? min : rng.Next(min, max);

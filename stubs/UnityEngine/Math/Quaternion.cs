@@ -48,7 +48,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Deg(ex), Deg(ey), Deg(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Deg(float rad)

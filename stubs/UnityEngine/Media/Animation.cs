@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		public string name;
 		public bool enabled;
-		public float speed = 1, weight;
+		public float speed = 1;
 		public int layer;
 
 		internal AnimationState Copy()
@@ -93,7 +93,6 @@ namespace UnityEngine
 		{
 			AnimationState s = this[animation];
 			s.enabled = true;
-			s.weight = targetWeight;
 		}
 
 		public void Stop()

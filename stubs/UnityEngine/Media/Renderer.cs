@@ -38,23 +38,16 @@ namespace UnityEngine
 
 	public sealed class LineRenderer : Renderer
 	{
-		internal Vector3[] positions = new Vector3[0];
-		internal float startWidth, endWidth;
-
 		public void SetVertexCount(int count)
 		{
-			System.Array.Resize(ref positions, count);
 		}
 
 		public void SetPosition(int index, Vector3 position)
 		{
-			positions[index] = position;
 		}
 
 		public void SetWidth(float start, float end)
 		{
-			startWidth = start;
-			endWidth = end;
 		}
 	}
 }

@@ -8,13 +8,10 @@ namespace UnityEngine
 
 	public sealed class RenderTexture : Texture
 	{
-		public int depth;
-
 		public RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
 		}
 
 		// No video memory to allocate.

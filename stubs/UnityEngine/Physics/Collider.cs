@@ -28,20 +28,9 @@ namespace UnityEngine
 		internal bool Live { get { return this && enabled && gameObject.activeInHierarchy; } }
 
 		// Entry distance of the ray into this collider, or false; a ray starting inside does not hit.
-		internal virtual bool Cast(Ray ray, out float distance, out Vector3 normal)
+		internal virtual bool Cast(Ray ray, out float distance)
 		{
-			normal = Vector3.zero;
-			if (!bounds.IntersectRay(ray, out distance) || distance < 0)
-				return false;
-			Vector3 p = ray.GetPoint(distance) - bounds.center, e = bounds.extents;
-			float ax = Math.Abs(p.x) / Math.Max(e.x, 1e-6f), ay = Math.Abs(p.y) / Math.Max(e.y, 1e-6f), az = Math.Abs(p.z) / Math.Max(e.z, 1e-6f);
-			if (ax >= ay && ax >= az)
-				normal = new Vector3(Math.Sign(p.x), 0, 0);
-			else if (ay >= az)
-				normal = new Vector3(0, Math.Sign(p.y), 0);
-			else
-				normal = new Vector3(0, 0, Math.Sign(p.z));
-			return true;
+			return bounds.IntersectRay(ray, out distance) && distance >= 0;
 		}
 
 		internal static bool Overlap(Collider a, Collider b)
@@ -103,12 +92,11 @@ namespace UnityEngine
 			get { return new Bounds(WorldCenter, Vector3.one * (WorldRadius * 2)); }
 		}
 
-		internal override bool Cast(Ray ray, out float distance, out Vector3 normal)
+		internal override bool Cast(Ray ray, out float distance)
 		{
-			Vector3 c = WorldCenter, oc = ray.origin - c;
+			Vector3 oc = ray.origin - WorldCenter;
 			float r = WorldRadius, b = Vector3.Dot(oc, ray.direction), disc = b * b - (oc.sqrMagnitude - r * r);
 			distance = -b - (float)Math.Sqrt(Math.Max(disc, 0));
-			normal = (ray.GetPoint(distance) - c).normalized;
 			return disc >= 0 && distance >= 0;
 		}
 	}

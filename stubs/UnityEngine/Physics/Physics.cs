@@ -15,11 +15,10 @@ namespace UnityEngine
 			foreach (Collider c in Live())
 			{
 				float d;
-				Vector3 n;
-				if ((1 << c.gameObject.layer & layerMask) == 0 || !c.Cast(ray, out d, out n) || d > distance || found && d >= hitInfo.distance)
+				if ((1 << c.gameObject.layer & layerMask) == 0 || !c.Cast(ray, out d) || d > distance || found && d >= hitInfo.distance)
 					continue;
 				found = true;
-				hitInfo = new RaycastHit { point = ray.GetPoint(d), normal = n, distance = d, collider = c };
+				hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
 			}
 			return found;
 		}

@@ -1,5 +1,6 @@
 // The menu scenes (title, prison selection, story, stage and mode selection, trophies) and the prefabs that menus and stage share.
 using System;
+using System.Collections;
 using UnityEngine;
 
 public static partial class Scenes
@@ -175,7 +176,15 @@ public static partial class Scenes
 		foreach (TrophyTitles t in Enum.GetValues(typeof(TrophyTitles)))
 		{
 			TrophyTitles title = t;
-			Button(t.ToString().ToLower(), ui, delegate { titles.RevokeNewMessage(title); });
+			// A title's button revokes only a "new" mark; unreached or seen titles stay as they are.
+			Button(t.ToString().ToLower(), ui, delegate
+			{
+				IDictionary info = (IDictionary)ranking.SFM.GetTitleInfo()[(int)title];
+				if ((string)info[TitleDataStruct.messaged.ToString()] == "new")
+				{
+					titles.RevokeNewMessage(title);
+				}
+			});
 		}
 		Button("social_bt", ui, titles.CheckSocialMasterTitle);
 		Button("back_bt", ui, loader.GoToWorldMap);

@@ -77,7 +77,7 @@ public static partial class Scenes
 		acts.UIAnchor = Obj("anchor", exit, 0, 2).transform;
 	}
 
-	// The items: children of GameItems, ready to pick up (the mic item counts 20 pieces, enough to unlock the mic).
+	// The items: children of GameItems, ready to pick up (20 mic pieces of one each lie together, enough to unlock the mic).
 	static void StageItems()
 	{
 		GameObject items = Obj("GameItems");
@@ -86,7 +86,11 @@ public static partial class Scenes
 		Item(items, "fart", GameItems.fart, 2, -4.5f);
 		Item(items, "throw", GameItems.throw_stuff, 2, -3);
 		Item(items, "screwdriver", GameItems.screwdriver, 1, -1.5f);
-		manager.Mic_Shred = new GameObject[] { Item(items, "mic", GameItems.mic, 20, 0) };
+		manager.Mic_Shred = new GameObject[20];
+		for (int i = 0; i < 20; i++)
+		{
+			manager.Mic_Shred[i] = Item(items, "mic", GameItems.mic, 1, 0);
+		}
 	}
 
 	static GameObject Item(GameObject parent, string name, GameItems kind, int num, float x)

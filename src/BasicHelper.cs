@@ -46,9 +46,10 @@ public static class BasicHelper {
 		return null;
 	}
 
-	// Checked on the ground plane: the point is taken at the height of the collider's centre.
+	// Checked on the ground plane: a ray straight down through the point must meet the collider itself.
 	public static bool CheckPosInColliderRegion(Vector3 pos, Transform region) {
 		Bounds bounds = region.collider.bounds;
-		return bounds.Contains(new Vector3(pos.x, bounds.center.y, pos.z));
+		RaycastHit hit;
+		return region.collider.Raycast(new Ray(new Vector3(pos.x, bounds.max.y + 1, pos.z), -Vector3.up), out hit, Mathf.Infinity);
 	}
 }

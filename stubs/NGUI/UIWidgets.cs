@@ -61,7 +61,14 @@ public class UIButtonColor : UIWidgetContainer
 
 public class UIButton : UIButtonColor
 {
-	public bool isEnabled = true;
+	bool state = true;
+
+	/// <summary>As in NGUI, a disabled component reads as not enabled.</summary>
+	public bool isEnabled
+	{
+		get { return enabled && state; }
+		set { state = value; }
+	}
 }
 
 public class UIToggle : UIWidgetContainer

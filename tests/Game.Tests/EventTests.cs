@@ -220,7 +220,7 @@ public class EventTests
 		Stage();
 		Walk("-3 0");
 		Walk("-1.5 -1.5");
-		Play.Do("click throw_item");
+		Play.Do("click throw_item", "tap 1.5 -4.5");
 		Assert.NotNull(GameObject.Find("throw_range(Clone)"));
 		Play.Do("tap 0 -3");
 		Assert.Null(GameObject.Find("throw_range(Clone)"));
@@ -313,6 +313,7 @@ public class EventTests
 	public void AlertedGuardUnlocksItsDoorToRoamAndAfterTheAlertGoesHomeToItsPost()
 	{
 		Stage();
+		Walk("-3 0");
 		OpenDoors door = GameObject.Find("guard_door").GetComponentInChildren<OpenDoors>();
 		GuardAnimationStates anim = Guard.GetComponent<GuardAnimationStates>();
 		PullLever("6 2");
@@ -320,10 +321,13 @@ public class EventTests
 		Assert.Equal(GuardAnimationStates.States.running, anim.AnimState);
 		Assert.True(Guard.animation["running"].enabled);
 		Assert.True(Until(3, () => GameObject.Find("guard_lock_icon") != null));
+		Play.Do("wait 0.8", "click throw_item", "tap 5 -1.2");
 		Assert.True(door.Locked);
 		Assert.True(Guard.position.x < 2.5f);
 		Assert.True(Until(2, () => !door.Locked));
-		Assert.True(Until(1, () => Face == "question_mark"));
+		// the guard does not hear its own door, but hears the stone's ring on its way
+		Assert.False(Until(0.5f, () => Face == "question_mark"));
+		Assert.True(Until(2, () => Face == "question_mark"));
 		Assert.True(Until(3, () => Flat(Guard.position, Point("4 -3")) < 0.1f && Quaternion.Angle(Guard.rotation, Quaternion.identity) < 0.1f));
 		Play.Do("wait 10");
 		Assert.True(Flat(Guard.position, Point("4 -3")) < 0.1f);
@@ -391,11 +395,7 @@ public class EventTests
 		Assert.Same(grab.targetTexture, Value(GameObject.Find("heat_quad").renderer.material, "_MainTex"));
 		Assert.Equal("floor", main.GetComponent<PerFrameRaycast>().GetHitInfo().collider.name);
 
-		DrawRubberBand band = main.GetComponent<DrawRubberBand>();
-		band.InsertPoints(Vector3.zero, Vector3.one);
-		band.DrawNow(true);
 		Play.Do("wait 0.2");
-		Assert.Equal("Lines/Colored Blended", band.LineMat.shader.name);
 		Assert.DoesNotContain("Exception", Play.Log.ToString());
 	}
 

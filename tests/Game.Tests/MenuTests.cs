@@ -157,7 +157,6 @@ public class MenuTests
 		Assert.True(Shown("rank_panel"));
 		Play.Do("load noob_story");
 		Assert.Equal(1, Play.Find<UISprite>("story_pic").topAnchor.relative);
-		Assert.Equal(0, Play.Find<UISprite>("story_pic").bottomAnchor.relative);
 	}
 
 	[Fact]

@@ -178,7 +178,8 @@ public class StageTests
 		// no mode_info: the stage plays in normal mode with both counters
 		Play.Start("opening");
 		dir = Host.PersistentDataPath;
-		Play.Do("load stage0-1", "click ready_bt", "tap -3 0", "wait 0.5");
+		Play.Do("load stage0-1", "click ready_bt", "tap -3 0", "wait 0.5", "click restart_bt");
+		Assert.Equal(GameState.Playing, Gpm.CurrentGameState);
 		Assert.Equal(GameMode.normal, Gpm.GMode);
 		Assert.True(Active("time_counter") && Active("tap_counter"));
 		Camera cam = Camera.main;
@@ -362,6 +363,10 @@ public class StageTests
 		Play.Do("wait 3.2");
 		Assert.True(fart.fillAmount >= 1);
 		Assert.True(Play.Find<UIButton>("fart_item").isEnabled);
+
+		// the 20 pieces saved for the stage are not there to pick up again
+		Stage(GameMode.normal, Fresh.Substring(0, Fresh.Length - 3) + "20,0");
+		Assert.Empty(Named("mic"));
 	}
 
 	[Fact]

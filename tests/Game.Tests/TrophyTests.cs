@@ -73,8 +73,9 @@ public class TrophyTests
 		Assert.True(Play.Find<UISprite>("trophy_container").alpha > 0.9f);
 		Play.Do("click trophy_container", "wait 1.5");
 		Assert.Equal("trophy_list", Application.loadedLevelName);
-		Play.Do("click fresh_breaker");
+		Play.Do("click fresh_breaker", "click jail_breaker");
 		Assert.Equal("Fresh Breaker,1,1,True", Saves.Title(dir, TrophyTitles.Fresh_Breaker));
+		Assert.Equal("Jail Breaker,10,1,False", Saves.Title(dir, TrophyTitles.Jail_Breaker));
 		Play.Do("click social_bt", "click social_bt");
 		Assert.Equal("Social Master,5,2,False", Saves.Title(dir, TrophyTitles.Social_Master));
 	}

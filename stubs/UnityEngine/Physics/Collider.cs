@@ -33,6 +33,14 @@ namespace UnityEngine
 			return bounds.IntersectRay(ray, out distance) && distance >= 0;
 		}
 
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			float d;
+			bool hit = Cast(ray, out d) && d <= maxDistance;
+			hitInfo = hit ? new RaycastHit { point = ray.GetPoint(d), distance = d, collider = this } : new RaycastHit();
+			return hit;
+		}
+
 		internal static bool Overlap(Collider a, Collider b)
 		{
 			SphereCollider sa = a as SphereCollider, sb = b as SphereCollider;

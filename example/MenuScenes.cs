@@ -264,11 +264,7 @@ public static partial class Scenes
 
 	public static void Drag(string name, float dx)
 	{
-		GameObject go = GameObject.Find(name);
-		if (go == null)
-		{
-			throw new ArgumentException("no active object named " + name);
-		}
+		GameObject go = Find(name);
 		go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
 		Transform panel = go.transform;
 		while (panel != null && panel.GetComponent<UIPanel>() == null)

@@ -57,16 +57,6 @@ public static class Program
 		return (KeyCode)Enum.Parse(typeof(KeyCode), name);
 	}
 
-	static GameObject Find(string name)
-	{
-		GameObject go = GameObject.Find(name);
-		if (go == null)
-		{
-			throw new ArgumentException("no active object named " + name);
-		}
-		return go;
-	}
-
 	public static void Run(string[] w)
 	{
 		switch (w[0])
@@ -79,11 +69,11 @@ public static class Program
 				Scenes.Tap(new Vector3(F(w[1]), 0, F(w[2])));
 				break;
 			case "press":
-				Find(w[1]).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				Scenes.Find(w[1]).SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 				Host.Step();
 				break;
 			case "release":
-				Find(w[1]).SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				Scenes.Find(w[1]).SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 				Host.Step();
 				break;
 			case "click":
@@ -119,7 +109,7 @@ public static class Program
 				Host.RunSeconds(F(w[1]));
 				break;
 			case "show":
-				Console.WriteLine(Scenes.Describe(Find(w[1])));
+				Console.WriteLine(Scenes.Describe(Scenes.Find(w[1])));
 				break;
 			default:
 				throw new ArgumentException(Help);

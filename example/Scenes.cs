@@ -55,13 +55,19 @@ public static partial class Scenes
 		return box;
 	}
 
-	public static void Click(string name)
+	public static GameObject Find(string name)
 	{
 		GameObject go = GameObject.Find(name);
 		if (go == null)
 		{
 			throw new ArgumentException("no active object named " + name);
 		}
+		return go;
+	}
+
+	public static void Click(string name)
+	{
+		GameObject go = Find(name);
 		UIButton button = go.GetComponent<UIButton>();
 		if (button != null && !button.isEnabled)
 		{

@@ -23,7 +23,7 @@ public class OpenDoors : MonoBehaviour {
 	public GameObject SoundSpherePrefab;
 
 	/// <summary>
-	/// Ordered none &lt; small &lt; big; ShowUpLockIcon relies on this order to let the hero's big
+	/// Declared big &lt; small &lt; none; ShowUpLockIcon relies on this order to let the hero's big
 	/// icon replace a guard's small one.
 	/// </summary>
 	private LockIconSize lockState = LockIconSize.none;
@@ -185,7 +185,7 @@ public class OpenDoors : MonoBehaviour {
 				// set here whenever an icon is created.
 				gm.IngState = CurrentEvent.OpenDoor;
 				
-				if(gim.Tutorial && gim.ItemCollection[GameItems.key] > 0)
+				if(gim.Tutorial && gim.ItemCollection[GameItems.key] > 0 && iconSize == LockIconSize.big)
 				{
 					LockIconInstance.transform.FindChild("hint").gameObject.SetActive(true);
 					LockIconInstance.transform.FindChild("hint").GetComponent<TweenAlpha>().Play();
@@ -197,7 +197,7 @@ public class OpenDoors : MonoBehaviour {
 				// Records the icon size so the upgrade branch below can compare against it.
 				lockState = iconSize;
 			}
-			else if(lockState < iconSize)
+			else if(lockState > iconSize)
 			{
 				// A guard's small icon has no second fill child and no hint, so it is replaced
 				// rather than reused when the hero arrives.

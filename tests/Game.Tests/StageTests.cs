@@ -402,6 +402,25 @@ public class StageTests
 	}
 
 	[Fact]
+	public void AGuardsSmallLockIconGivesWayToTheLeadersBigOneWhichUnlocks()
+	{
+		Stage(GameMode.normal, Fresh);
+		Win(0, 3);
+		Play.Find<GameItemManager>("GameItems").Tutorial = true;
+		GameObject guard = Scenes.Obj("guard_body", null, -6.6f, 0.2f, 3);
+		guard.tag = "guards";
+		Scenes.Box(guard, 0.6f, 1, 0.6f, false);
+		guard.AddComponent<Rigidbody>();
+		Play.Do("wait 0.1");
+		Assert.True(Active("guard_lock_icon"));
+		Play.Do("tap -6 4", "wait 1.5");
+		Assert.False(Active("guard_lock_icon"));
+		Play.Do("press key_item", "wait 0.3");
+		Assert.InRange(Play.Find<Transform>("lock_icon").GetChild(1).GetComponent<UISprite>().fillAmount, 0.1f, 1);
+		Assert.DoesNotContain("Exception", Play.Log.ToString());
+	}
+
+	[Fact]
 	public void PrisonersWaitInALockedCellFollowInLineWhenTouchedStopWhenLeftAndLoseAndRegainHp()
 	{
 		Stage(GameMode.normal, Fresh);

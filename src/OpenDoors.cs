@@ -122,6 +122,7 @@ public class OpenDoors : MonoBehaviour {
 			if(Door2)
 			{
 				Door2.GetComponent<TweenRotation>().PlayReverse();
+				Door2Collider.collider.enabled = true;
 			}
 		}
 		

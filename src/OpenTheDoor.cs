@@ -108,9 +108,11 @@ public class OpenTheDoor : MonoBehaviour {
 			if(!SlidingDoor)
 			{
 				Door.GetComponent<TweenRotation>().PlayReverse();
+				DoorCollider.collider.enabled = true;
 				if(Door2)
 				{
 					Door2.GetComponent<TweenRotation>().PlayReverse();
+					Door2Collider.collider.enabled = true;
 				}
 			}
 			else
@@ -206,6 +208,8 @@ public class OpenTheDoor : MonoBehaviour {
 		else
 		{
 			listeningKey = false;
+			unlocking = false;
+			unlockSeg = 0f;
 			this.DestoryUI();
 		}
 		

@@ -421,6 +421,26 @@ public class StageTests
 	}
 
 	[Fact]
+	public void TheStoreDoorUnlocksOnAHeldKeyOnlyWhileItIsTheCurrentDoorAndBlocksAgainOnceShut()
+	{
+		Stage(GameMode.normal, Fresh);
+		Win(0, 3);
+		GameItemManager items = Play.Find<GameItemManager>("GameItems");
+		OpenTheDoor door = Play.Find<OpenTheDoor>("store_door");
+		Collider panel = door.DoorCollider.collider;
+		Play.Do("click store_door", "hold Mouse1", "wait 0.5", "tap -6 4", "wait 1.5", "free Mouse1", "wait 1");
+		Assert.True(door.Locked);
+		Assert.Equal(1, items.GetGotItemNum(GameItems.key));
+		items.GetItemIn(GameItems.key, 1);
+		Play.Do("click store_door", "hold Mouse1", "wait 2.2", "free Mouse1");
+		Assert.False(door.Locked);
+		Assert.False(panel.enabled);
+		Play.Do("wait 5");
+		Assert.False(door.Open);
+		Assert.True(panel.enabled);
+	}
+
+	[Fact]
 	public void PrisonersWaitInALockedCellFollowInLineWhenTouchedStopWhenLeftAndLoseAndRegainHp()
 	{
 		Stage(GameMode.normal, Fresh);

@@ -88,7 +88,7 @@ public class OpenWaterGate : MonoBehaviour {
 	
 	void OnTriggerStay(Collider self)
 	{
-		if(showHint)
+		if(showHint && self.transform == gm.MainCharacter)
 		{
 			if(keyDown)
 			{			
@@ -109,7 +109,7 @@ public class OpenWaterGate : MonoBehaviour {
 				LockIconInstance.transform.GetChild(0).GetComponent<UISprite>().fillAmount = seg;	
 			}
 		}
-		else
+		else if(!showHint)
 		{
 			seg = 0f;
 			if(LockIconInstance!=null)
@@ -123,7 +123,10 @@ public class OpenWaterGate : MonoBehaviour {
 	
 	void OnTriggerExit(Collider self)
 	{
-		ShowUpLockIcon(false);
+		if(self.transform == gm.MainCharacter)
+		{
+			ShowUpLockIcon(false);
+		}
 	}
 	
 	void GetIntoWaterGate()

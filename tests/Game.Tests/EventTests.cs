@@ -207,8 +207,14 @@ public class EventTests
 	{
 		Transform prisoner = GroupAtGateA();
 		Assert.NotNull(GameObject.Find("gate_icon"));
+		// the prisoner steps out of the gate and back in: the leader's icon stays, and holding takes the whole 2 s
+		prisoner.position = new Vector3(-4.5f, 0.2f, -2.7f);
+		Play.Do("wait 0.1");
+		prisoner.position = new Vector3(-5.5f, 0.2f, -2.7f);
+		Assert.NotNull(GameObject.Find("gate_icon"));
 		Play.Do("hold Mouse0 -6 -3");
-		Assert.True(Until(2.5f, () => Flat(Leader.position, Point("7 -3")) < 0.1f));
+		Assert.False(Until(1.8f, () => Flat(Leader.position, Point("7 -3")) < 0.1f));
+		Assert.True(Until(0.5f, () => Flat(Leader.position, Point("7 -3")) < 0.1f));
 		Play.Do("free Mouse0");
 		Assert.Equal(0f, Flat(prisoner.position, Point("7 -3")), 1);
 		Assert.Equal(0.2f, Leader.position.y, 2);

@@ -202,8 +202,8 @@ public class LampSwitchFSM : MonoBehaviour {
 					break;
 				}
 			}
-			// Relies on the icon being made just above; for a door that is moving no icon is made,
-			// and LockInstance is null here.
+			// Counts only on an icon made just above; for a door that is moving or a siren lever
+			// no icon is made, and nothing is counted.
 			if(CurrentState == LightSwitch.off){
 				switch(switchType){
 					case SwitchType.lamp:
@@ -216,6 +216,8 @@ public class LampSwitchFSM : MonoBehaviour {
 					default:
 						break;
 				}
+				if(LockInstance == null)
+					return;
 				seg += Time.deltaTime / duration;
 				LockInstance.transform.GetChild(0).GetComponent<UISprite>().fillAmount = seg;
 				if(seg >= 1){

@@ -261,6 +261,18 @@ public class EventTests
 	}
 
 	[Fact]
+	public void AGuardSwitchingLampsLeavesTheSirenLeverAlone()
+	{
+		Stage();
+		Guard.gameObject.tag = "lamp_guards";
+		Guard.GetComponent<GuardAIManager>().GState = GuardStates.open_switch;
+		Guard.position = new Vector3(6, 0.2f, 2);
+		Play.Do("wait 0.5");
+		Assert.Equal(SpeakerState.off, Play.Find<SpeakerFSM>("siren").sState);
+		Assert.DoesNotContain("Exception", Play.Log.ToString());
+	}
+
+	[Fact]
 	public void AFartSmokesAndSwitchesTheFartAreasOffByAnOccupiedCellAndMakesTheGuardCough()
 	{
 		Stage();

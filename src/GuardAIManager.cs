@@ -140,7 +140,7 @@ public class GuardAIManager : MonoBehaviour {
 				CoughingSoundFX();
 				agent.speed = slowSpeed;
 				gAnim.ChangeAnimStates(GuardAnimationStates.States.coughing);
-				bt[0].DisableBehavior(true);
+				currentBehavior.DisableBehavior(true);
 
 			}
 		}
@@ -175,7 +175,7 @@ public class GuardAIManager : MonoBehaviour {
 			GState = GuardStates.normal;
 			agent.speed = lastSpeed;
 			gAnim.ChangeAnimStates(lastAnimState);
-			bt[0].EnableBehavior();
+			currentBehavior.EnableBehavior();
 		}else{
 			yield break;
 		}
@@ -234,7 +234,7 @@ public class GuardAIManager : MonoBehaviour {
 	public void StartToOpenTheDoor(Vector3 loc){
 		Vector3 openDoorLoc = new Vector3(loc.x,transform.position.y,loc.z);
 		GState = GuardStates.unlock_door;
-		bt[0].DisableBehavior(true);
+		currentBehavior.DisableBehavior(true);
 		if(doorToUnlock != null) 
 			agent.SetDestination(openDoorLoc);
 		// Arrival radius of 0.1 is measured in 3D against loc, so loc should already be at the
@@ -264,7 +264,7 @@ public class GuardAIManager : MonoBehaviour {
 		agent.speed = runSpeed;
 		gAnim.ChangeAnimStates(GuardAnimationStates.States.running);
 		GState = GuardStates.normal;
-		bt[0].EnableBehavior();
+		currentBehavior.EnableBehavior();
 	}
 
 	void Update(){

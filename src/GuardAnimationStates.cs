@@ -102,6 +102,7 @@ public class GuardAnimationStates : MonoBehaviour {
         }
 
         AnimState = state;
+        oldState = state;
     }
         	
 	// Update is called once per frame

@@ -329,7 +329,13 @@ public class EventTests
 		Assert.False(Until(0.5f, () => Face == "question_mark"));
 		Assert.True(Until(2, () => Face == "question_mark"));
 		Assert.True(Until(3, () => Flat(Guard.position, Point("4 -3")) < 0.1f && Quaternion.Angle(Guard.rotation, Quaternion.identity) < 0.1f));
-		Play.Do("wait 10");
+		// smoked while roaming, it coughs slowly, then roams on (and after the alert still goes home)
+		Walk("6 -4.4");
+		Walk("4.5 -4.4");
+		Play.Do("click fart_item", "wait 1");
+		Assert.Equal(GuardAnimationStates.States.coughing, anim.AnimState);
+		Assert.Equal(0.4f, Guard.GetComponent<NavMeshAgent>().speed, 2);
+		Play.Do("wait 3");
 		Assert.True(Flat(Guard.position, Point("4 -3")) < 0.1f);
 		Assert.True(Until(14, () => Flat(Guard.position, Point("0 -3")) < 0.1f && Quaternion.Angle(Guard.rotation, Quaternion.identity) < 0.1f));
 	}

@@ -139,7 +139,7 @@ public class FollowATarget : MonoBehaviour {
             if (CheckEncounterLockDoor()) {
                 NavMeshPath nvp = new NavMeshPath();
                 Vector3 DoorPosOnPath = Vector3.zero;
-                if (agent.gameObject.activeSelf) {
+                if (agent.enabled) {
                     if (agent.CalculatePath(targetPos, nvp)) {
                         DoorPosOnPath = CheckLockedDoorOnThePath(nvp);
                     }

@@ -35,6 +35,7 @@ public class PrisonAnimStates : MonoBehaviour {
             animation.CrossFade("sneaking", 0.5f);
             break;
         }
+        oldState = state;
     }
     
     void Update () {

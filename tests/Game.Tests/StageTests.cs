@@ -410,7 +410,13 @@ public class StageTests
 		Transform hpUI = GameObject.Find("prison_B_hp").transform;
 		Assert.Equal(1f, hpUI.FindChild("jail").GetComponent<UISprite>().alpha);
 		Assert.Equal(0f, hpUI.FindChild("hp").GetComponent<UISprite>().fillAmount);
+		// its animation follows AnimState there and back
+		PrisonAnimStates anim = Prisoner.GetComponent<PrisonAnimStates>();
+		anim.AnimState = PrisonAnimStates.States.running;
+		Play.Do("wait 0.1");
+		anim.AnimState = PrisonAnimStates.States.stand;
 		Play.Do("click ready_bt", "wait 0.2");
+		Assert.True(Prisoner.animation["idle"].enabled && !Prisoner.animation["sneaking"].enabled);
 		Assert.Contains(GameObject.Find("cell_door").transform, Gpm.MainLockedDoorList.Cast<Transform>());
 
 		Win(1, 9);

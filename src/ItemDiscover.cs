@@ -34,6 +34,8 @@ public class ItemDiscover : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(lightOn){
+			colliderCollection.Clear();
+			RevealItem(false);
 			GetItemInSight();
 			RevealItem(true);
 		}else if(colliderCollection.Count > 0){

@@ -21,6 +21,7 @@ public class ItemGet : MonoBehaviour {
 	void OnTriggerEnter(Collider self){
 		if(ItemKind != GameItems.others && self.transform == gm.MainCharacter && Ready){
 			gItem.GetItemIn(ItemKind, ItemNum);
+			Ready = false;
 			DestroyObject(transform.gameObject);
 		}
 	}
@@ -32,6 +33,7 @@ public class ItemGet : MonoBehaviour {
 	void OnTriggerStay(Collider self){
 		if(ItemKind != GameItems.others && self.transform == gm.MainCharacter && Ready){
 			gItem.GetItemIn(ItemKind, ItemNum);
+			Ready = false;
 			DestroyObject(transform.gameObject);
 		}
 	}

@@ -10,6 +10,7 @@ public class ReturnPointActs : MonoBehaviour {
 	public Transform UIAnchor;
 	
 	private bool beEntered;
+	private int inside;
 	private GameObject lockInstance;
 	private GameMechanism gm;
 	private GamePlayManager gpm;
@@ -43,11 +44,12 @@ public class ReturnPointActs : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider self)
 	{
-		// Only layers 25 and 10 count as entering, but leaving of any collider clears beEntered;
-		// OnTriggerStay sets it again on the next physics step.
+		// Only layers 25 and 10 count as entering and leaving; beEntered clears once the last of
+		// them has left.
 		if(self.gameObject.layer == 25||self.gameObject.layer==10 )
 		{
 			beEntered = true;
+			++inside;
 		}
 	}
 	
@@ -61,7 +63,10 @@ public class ReturnPointActs : MonoBehaviour {
 	
 	void OnTriggerExit(Collider self)
 	{
-		beEntered =false;
+		if(self.gameObject.layer == 25||self.gameObject.layer==10 )
+		{
+			beEntered = --inside > 0;
+		}
 	}
 
 	void GetWinning()
@@ -112,6 +117,7 @@ public class ReturnPointActs : MonoBehaviour {
 				lockInstance.transform.GetChild(0).GetComponent<UISprite>().fillAmount = 0f;
 				lockInstance.SetActive(false);
 				}
+				t = 0f;
 			}
 		}
 		

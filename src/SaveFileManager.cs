@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System;
+using System.Globalization;
 using LitJson;
 
 
@@ -78,11 +79,11 @@ public class SaveFileManager : MonoBehaviour {
                                
                         // If a row lacks a column, the stored value stays as it is.
                         if (ssObjects[i].Keys.Contains("TimeGold")) {
-				subData[SaveDataStructure.time_to_atk_gold.ToString()] = ssObjects[i]["TimeGold"].ToString();
+				subData[SaveDataStructure.time_to_atk_gold.ToString()] = ssObjects[i]["TimeGold"].IsDouble ? ((double)ssObjects[i]["TimeGold"]).ToString(CultureInfo.InvariantCulture) : ssObjects[i]["TimeGold"].ToString();
 			}
                                 
                         if (ssObjects[i].Keys.Contains("TimeSilver")) {
-				subData[SaveDataStructure.time_to_atk_silver.ToString()] = ssObjects[i]["TimeSilver"].ToString();
+				subData[SaveDataStructure.time_to_atk_silver.ToString()] = ssObjects[i]["TimeSilver"].IsDouble ? ((double)ssObjects[i]["TimeSilver"]).ToString(CultureInfo.InvariantCulture) : ssObjects[i]["TimeSilver"].ToString();
 			}
 
                         if (ssObjects[i].Keys.Contains("TapGold")) {
@@ -168,8 +169,8 @@ public class SaveFileManager : MonoBehaviour {
 		
 		// combine all values
 		for (int i = 0; i < subData.Count; i++) {		
-                        string x = subData[i].x.ToString();
-			string z = subData[i].z.ToString();
+                        string x = subData[i].x.ToString(CultureInfo.InvariantCulture);
+			string z = subData[i].z.ToString(CultureInfo.InvariantCulture);
 
 			string temp = x + "," + z; 
 			value += temp;
@@ -261,6 +262,7 @@ public class SaveFileManager : MonoBehaviour {
 		for (int j  = 0; j < allLVCount; j++) {
 			string sp = "0,0";
 			writer.WriteLine(sp);			
+			LevelDeadInfo[j] = new List<Vector3> { new Vector3(0, 0.15f, 0) };
 		}
 		writer.Close();
 		
@@ -319,10 +321,10 @@ public class SaveFileManager : MonoBehaviour {
 				// Every point needs both x and z, or pos[1] throws.
 				string [] pos = tempData[j].Split(',');
 				Vector3 ddata = Vector3.zero;		
-				ddata.x = float.Parse(pos[0].Trim());
+				ddata.x = float.Parse(pos[0].Trim(), CultureInfo.InvariantCulture);
 				// Only x and z are stored, so every marker gets the same height, 0.15.
 				ddata.y = 0.15f;
-				ddata.z = float.Parse(pos[1].Trim());
+				ddata.z = float.Parse(pos[1].Trim(), CultureInfo.InvariantCulture);
 				subData.Add(ddata);
 			}
 			LevelDeadInfo.Add(subData);
@@ -388,8 +390,8 @@ public class SaveFileManager : MonoBehaviour {
 		foreach (List <Vector3> index in savedData){
 			string saveData = string.Empty;
 			for (int i = 0; i < index.Count; i++) {
-				string x = index[i].x.ToString();
-				string z = index[i].z.ToString();
+				string x = index[i].x.ToString(CultureInfo.InvariantCulture);
+				string z = index[i].z.ToString(CultureInfo.InvariantCulture);
 
 				string temp = x + "," + z; 
 				saveData += temp;
@@ -512,14 +514,14 @@ public class SaveFileManager : MonoBehaviour {
 
 	// get the latest stage that has been finished! numbers are just for displaying for player
 	public int GetCurrentStage() {
-		int cStage = 0;
+		int cStage = allLVCount - 1;
 		for (int i = 0; i< allLVCount; i++) {
 			Dictionary<string, string> subData = (Dictionary<string, string>) LevelInfo[i];
 			int tPass = int.Parse(subData["time_atk_pass"]);
 			if (tPass == 0) {
 				// Returns the index just before the first stage with no time badge; for example,
-				// index 5 unpassed gives 4, and the first stage unpassed gives -1. It stays 0 when
-				// every stage has one.
+				// index 5 unpassed gives 4, and the first stage unpassed gives -1. It stays at the
+				// last index when every stage has one.
 				cStage = i - 1;
 				break;
 			}

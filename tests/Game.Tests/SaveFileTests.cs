@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using LitJson;
 using UnityEngine;
@@ -19,6 +20,11 @@ public class SaveFileTests
 	string SaveFile
 	{
 		get { return Path.Combine(dir, "escape_game_save.txt"); }
+	}
+
+	string DeadFile
+	{
+		get { return Path.Combine(dir, "dead_body_list.txt"); }
 	}
 
 	static Dictionary<string, string> Stage(SaveFileManager files, int index)
@@ -74,11 +80,13 @@ public class SaveFileTests
 	{
 		NewManager();
 		File.WriteAllText(SaveFile, File.ReadAllText(SaveFile).Replace("False,0,False,False,0,False,0,30", "True,3,True,True,1,False,9,25"));
+		File.WriteAllText(DeadFile, "0,0;1,2\n" + File.ReadAllText(DeadFile).Substring(4));
 		SaveFileManager files = NewManager();
 		Assert.Equal(240, files.GetTotalBadges());
 
 		Host.PressKey(KeyCode.F1);
 		Host.Step();
+		Assert.Equal(0, files.GetTotalDies());
 		Assert.Equal(0, NewManager().GetTotalBadges());
 		Assert.Equal("25", Stage(NewManager(), 0)["time_to_atk_gold"]);
 
@@ -86,6 +94,26 @@ public class SaveFileTests
 		Host.Step();
 		Assert.False(File.Exists(SaveFile));
 		Assert.True(NewManager().FirstPlay);
+	}
+
+	[Fact]
+	public void DeadBodiesKeepDotDecimalsInACommaLocale()
+	{
+		NewManager();
+		File.WriteAllText(DeadFile, "0,0;1.5,-2\n" + File.ReadAllText(DeadFile).Substring(4));
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			SaveFileManager files = NewManager();
+			files.ReWriteDeadFile(files.GetDeadBodyInfo());
+			Assert.StartsWith("0,0;1.5,-2\n", File.ReadAllText(DeadFile));
+			Assert.Equal(1.5f, ((List<Vector3>)NewManager().GetDeadBodyInfo()[0])[1].x);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

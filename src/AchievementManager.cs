@@ -282,14 +282,17 @@ public class AchievementManager : MonoBehaviour
 	{
 		int totalBadge = SaveManager.GetTotalBadges();
 		
-		// Glory_Fighter only takes totals up to 180. The_One is always updated with the full
-		// total.
-		if( totalBadge <= 180 )
+		// Glory_Fighter takes the total capped at 180. The_One takes the full total. Like the other
+		// titles, each is only updated while its message is still "False".
+		if( GetTitleMessage( TrophyTitles.Glory_Fighter ) == "False" )
 		{
-			ReWriteProgress( TrophyTitles.Glory_Fighter, totalBadge );
+			ReWriteProgress( TrophyTitles.Glory_Fighter, totalBadge < 180 ? totalBadge : 180 );
 		}
 		
-		ReWriteProgress( TrophyTitles.The_One, totalBadge );
+		if( GetTitleMessage( TrophyTitles.The_One ) == "False" )
+		{
+			ReWriteProgress( TrophyTitles.The_One, totalBadge );
+		}
 	}
 	
 	string GetTitleMessage( TrophyTitles title )

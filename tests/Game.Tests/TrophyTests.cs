@@ -131,6 +131,11 @@ public class TrophyTests
 		Assert.Equal("Patient Warrior,100,100,new", Saves.Title(dir, TrophyTitles.Patient_Warrior));
 		Assert.Equal("Glory Fighter,180,180,new", Saves.Title(dir, TrophyTitles.Glory_Fighter));
 		Assert.Equal("The One,360,180,False", Saves.Title(dir, TrophyTitles.The_One));
+		// a seen title stays seen on the next check
+		AchievementManager titles = Play.Find<AchievementManager>("file_saving_manager");
+		titles.RevokeNewMessage(TrophyTitles.Glory_Fighter);
+		titles.CheckAllTitles();
+		Assert.Equal("Glory Fighter,180,180,True", Saves.Title(dir, TrophyTitles.Glory_Fighter));
 	}
 
 	[Fact]

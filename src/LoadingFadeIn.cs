@@ -59,6 +59,9 @@ public class LoadingFadeIn : MonoBehaviour {
 	private void LoadALevel(){
 
 		loader = Application.LoadLevelAsync(levelName);
+		// The new scene waits for the upload; Update allows it once DataSent.
+		if(loader != null)
+			loader.allowSceneActivation = false;
 		
 	}
 
@@ -77,10 +80,10 @@ public class LoadingFadeIn : MonoBehaviour {
 		if(startLoading){
 			if(loader != null){
 				indicator.GetComponent<UISprite>().fillAmount = loader.progress;
-				if(loader.isDone){
-					// Requires GHConnector once loading finishes; the hand-off waits until the
-					// connector reports DataSent.
-					if(GHConnector.GetComponent<GHDataConnector>().DataSent){
+				// Held at 0.9 until activation is allowed; the hand-off waits until the
+				// connector, when there is one, reports DataSent.
+				if(loader.progress >= 0.9f){
+					if(!GHConnector || GHConnector.GetComponent<GHDataConnector>().DataSent){
 						loader.allowSceneActivation = true;
 						startLoading = false;
 						loader = null;

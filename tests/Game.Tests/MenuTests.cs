@@ -28,8 +28,12 @@ public class MenuTests
 		Assert.Equal("0,0", cloud["DEAD_60"]);
 		Assert.Equal("Daimaku,28,0,False", cloud["Daimaku"]);
 		Assert.Equal(60 + 60 + 29, cloud.Count);
-		Assert.Equal("level_selection", Application.loadedLevelName);
+		// an upload still in progress holds the next scene back
+		Connector.DataSent = false;
 		Play.Do("wait 1.2");
+		Assert.Equal("level_selection", Application.loadedLevelName);
+		Connector.DataSent = true;
+		Play.Do("wait 0.1");
 		Assert.Equal("noob_story", Application.loadedLevelName);
 	}
 

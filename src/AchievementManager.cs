@@ -23,6 +23,7 @@ public class AchievementManager : MonoBehaviour
 	private string					googleLBName		= string.Empty;
 
 	private	bool					achievementLoaded	= false;
+	private	bool					achievementAnswered	= false;
 	
 	void Start()
 	{
@@ -46,12 +47,16 @@ public class AchievementManager : MonoBehaviour
 		
 		GooglePlayManager.ActionAchievementsLoaded += OnAchivmentsLoaded;
 		
-		// Achievements are only requested when a GameManager object exists. Without that request,
-		// RewriteAndroidAchievement keeps waiting.
-		if( GameObject.Find("GameManager") )
-		{
-			SA_Singleton<GooglePlayManager>.instance.loadAchievements();
-		}
+		// Achievements are requested in every scene; RewriteAndroidAchievement waits for the answer.
+		SA_Singleton<GooglePlayManager>.instance.loadAchievements();
+	}
+	
+	// The handlers are static events, so a destroyed manager removes its own.
+	void OnDestroy()
+	{
+		GooglePlayManager.ActionScoreSubmited -= OnAndroidScoreSubmited;
+		GooglePlayManager.ActionAchievementUpdated -= OnAchievementUpdated;
+		GooglePlayManager.ActionAchievementsLoaded -= OnAchivmentsLoaded;
 	}
 	
 	/// <summary>
@@ -90,6 +95,7 @@ public class AchievementManager : MonoBehaviour
 	void OnAchivmentsLoaded(GooglePlayResult result)
 	{
 		GooglePlayManager.ActionAchievementsLoaded -= OnAchivmentsLoaded;
+		achievementAnswered = true;
 		if(result.isSuccess)
 		{	
 
@@ -139,9 +145,8 @@ public class AchievementManager : MonoBehaviour
 	
 	IEnumerator WaitForAchievementLoaded()
 	{
-		// Checks once per frame. The flag is only set when the load succeeds, so after a failed
-		// load this keeps yielding.
-		while( !achievementLoaded )
+		// Checks once per frame until the load has answered, whether it succeeded or failed.
+		while( !achievementAnswered )
 		{
 			yield return null;
 		}
@@ -149,14 +154,15 @@ public class AchievementManager : MonoBehaviour
 	
 	/// <summary>
 	/// Brings the online achievement up to the local fill. It first waits until OnAchivmentsLoaded
-	/// has reported success, because currentSteps is read from the loaded list.
+	/// has answered, and sends nothing after a failed load, because currentSteps is read from the
+	/// loaded list.
 	/// </summary>
 	IEnumerator RewriteAndroidAchievement( TrophyTitles title, int fill, int sections )
 	{
 	
 		yield return StartCoroutine( WaitForAchievementLoaded() );
 		
-		if( ghData != null )
+		if( ghData != null && achievementLoaded )
 			{
 				// Builds the id key from the lowercased enum name, for example Glory_Fighter
 				// becomes "achievement_glory_fighter".

@@ -72,7 +72,7 @@ public class BGManager : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void Update () {
-		if(InCorePlay){
+		if(InCorePlay && gpm){
 			switch(gpm.CurrentGameState){
 				case GameState.Initial: 
 					// Comparing against the current clip keeps the track from restarting every

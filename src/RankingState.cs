@@ -43,6 +43,13 @@ public class RankingState : MonoBehaviour
 		RankPosition.text = checkLB;
 		}
 
+		// The handlers are static events, so a destroyed component removes its own.
+		void OnDestroy ()
+		{
+				GooglePlayManager.ActionScoreSubmited -= OnAndroidScoreSubmited;
+				GooglePlayManager.ActionLeaderboardsLoaded -= OnLeaderBoardsLoaded;
+		}
+
 		// Google
 		public void ShowLeaderboard () {
 		SA_Singleton<GooglePlayManager>.instance.ShowLeaderBoardById (googleLBID);

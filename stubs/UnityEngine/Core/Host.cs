@@ -261,6 +261,12 @@ namespace UnityEngine
 			if (g != null)
 			{
 				Change(g, delegate { g.self = false; });
+				List<GameObject> nodes = new List<GameObject>();
+				Collect(g, nodes);
+				foreach (GameObject n in nodes)
+					foreach (Component c in n.comps.ToArray())
+						if (c is Behaviour && ((Behaviour)c).awake && !c.dead)
+							Call(c, "OnDestroy");
 				Mark(g);
 				if (g.transform.par != null)
 					g.transform.par.kids.Remove(g.transform);
@@ -273,6 +279,8 @@ namespace UnityEngine
 				if (b.awake && b.on && b.go.Live)
 					Call(b, "OnDisable");
 				Stop(b);
+				if (b.awake)
+					Call(b, "OnDestroy");
 			}
 			if (o is Component)
 				((Component)o).go.comps.Remove((Component)o);

@@ -105,17 +105,20 @@ public class CamMovement : MonoBehaviour
 		mapX = Mathf.Abs(Borders.x - Borders.y);
 		mapY = Mathf.Abs(Borders.z - Borders.w);
 			
+		// The view starts at the zoomed-in size that the transitions return to.
+		camera.orthographicSize = orthoSize;
+		SyncCamOrthoSize();
 		vertExtent = this.camera.orthographicSize;
 		// Half-width of the view, for example size 4.5 at 1920x1080 gives 8.0.
 		horzExtent = this.vertExtent * Screen.width / Screen.height;
 		
 		// Keeps the view edges inside the map, for example mapX 30 with horzExtent 8 gives x in
-		// [-7, 7].
-		minX = this.horzExtent - mapX/2;
-		maxX = mapX/2 - this.horzExtent;
+		// [-7, 7] around the map's centre.
+		minX = (Borders.x + Borders.y)/2 + this.horzExtent - mapX/2;
+		maxX = (Borders.x + Borders.y)/2 + mapX/2 - this.horzExtent;
 		
-		minZ = this.vertExtent - mapY/2;
-		maxZ = mapY/2 - this.vertExtent;
+		minZ = (Borders.z + Borders.w)/2 + this.vertExtent - mapY/2;
+		maxZ = (Borders.z + Borders.w)/2 + mapY/2 - this.vertExtent;
 		
 		// Calculate zoomout range
 		if(horzExtent > mapX/2)
@@ -193,6 +196,10 @@ public class CamMovement : MonoBehaviour
 	**/
 	private void SyncCamOrthoSize()
 	{
+		if(DontChangeCamSize)
+		{
+			return;
+		}
 		for(int i = 0; i < transform.childCount; i++)
 		{
 			// Every child must carry a Camera, or this throws.

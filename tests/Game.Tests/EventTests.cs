@@ -361,6 +361,21 @@ public class EventTests
 	}
 
 	[Fact]
+	public void TheCameraKeepsInsideBordersPlacedAroundAnotherPoint()
+	{
+		Play.Start("opening");
+		Host.LoadScene("stage0-1");
+		foreach (string b in new[] { "up", "down", "left", "right" })
+		{
+			GameObject.Find("border_" + b).transform.position += new Vector3(4, 0, 3);
+		}
+		Host.Step();
+		Play.Do("click ready_bt", "wait 0.5");
+		Assert.Equal(2f, Camera.main.transform.position.x, 1);
+		Assert.Equal(1.5f, Camera.main.transform.position.z, 1);
+	}
+
+	[Fact]
 	public void ScreenEffectsRunOnTheRendererAndSetTheirTextures()
 	{
 		Host.ScreenWidth = 1920;

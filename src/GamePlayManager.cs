@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections;
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -131,8 +132,8 @@ public class GamePlayManager : MonoBehaviour
 			TimeLimitation=new float[2];
 			TapLimitation=new int[3];
 		
-			TimeLimitation[0]=float.Parse(levelInfo[SaveDataStructure.time_to_atk_gold.ToString()]);
-			TimeLimitation[1]=float.Parse(levelInfo[SaveDataStructure.time_to_atk_silver.ToString()]);
+			TimeLimitation[0]=float.Parse(levelInfo[SaveDataStructure.time_to_atk_gold.ToString()], CultureInfo.InvariantCulture);
+			TimeLimitation[1]=float.Parse(levelInfo[SaveDataStructure.time_to_atk_silver.ToString()], CultureInfo.InvariantCulture);
 			TapLimitation[0]=int.Parse(levelInfo[SaveDataStructure.tap_to_atk_gold.ToString()]);
 			TapLimitation[1]=int.Parse(levelInfo[SaveDataStructure.tap_to_atk_silver.ToString()]);
 			TapLimitation[2]=int.Parse(levelInfo[SaveDataStructure.tap_to_atk_bronze.ToString()]);
@@ -143,7 +144,7 @@ public class GamePlayManager : MonoBehaviour
 			// A saved best of "0" means no best yet. The sentinel 100000 lets any first finish
 			// count as the new best.
 			if(t_best!="0"){
-				bestTime=float.Parse(t_best);
+				bestTime=float.Parse(t_best, CultureInfo.InvariantCulture);
 			}else{
 				bestTime=100000;
 			}
@@ -313,9 +314,9 @@ public class GamePlayManager : MonoBehaviour
 			writer = new System.IO.StreamWriter(HINT_FILE);
 			for(int i=0;i<HintRecords.Count;i++){
 				HintStep hStep=(HintStep)HintRecords[i];
-				string step=hStep.right.ToString()+";"+hStep.time.ToString()+";"+hStep.pos.x.ToString()+","+hStep.pos.y.ToString()+","
-							+hStep.pos.z.ToString()+";"+hStep.rotate.x.ToString()+","+hStep.rotate.y.ToString()+","+hStep.rotate.z.ToString()+","
-							+hStep.rotate.w.ToString();
+				string step=hStep.right.ToString()+";"+hStep.time.ToString(CultureInfo.InvariantCulture)+";"+hStep.pos.x.ToString(CultureInfo.InvariantCulture)+","+hStep.pos.y.ToString(CultureInfo.InvariantCulture)+","
+							+hStep.pos.z.ToString(CultureInfo.InvariantCulture)+";"+hStep.rotate.x.ToString(CultureInfo.InvariantCulture)+","+hStep.rotate.y.ToString(CultureInfo.InvariantCulture)+","+hStep.rotate.z.ToString(CultureInfo.InvariantCulture)+","
+							+hStep.rotate.w.ToString(CultureInfo.InvariantCulture);
 				if(i<HintRecords.Count-1){
 					writer.WriteLine(step);
 				}else{
@@ -339,14 +340,14 @@ public class GamePlayManager : MonoBehaviour
 			foreach(string stepArr in hintRange){
 				string[] hArr=stepArr.Split(new char[] {';' });
 				bool b=bool.Parse(hArr[0]);
-				float f=float.Parse(hArr[1]);
+				float f=float.Parse(hArr[1], CultureInfo.InvariantCulture);
 				string position=hArr[2];
 				string[] pArr=position.Split(new char[] {','});
-				Vector3 pos=new Vector3(float.Parse(pArr[0]),float.Parse(pArr[1]),float.Parse(pArr[2]));
+				Vector3 pos=new Vector3(float.Parse(pArr[0], CultureInfo.InvariantCulture),float.Parse(pArr[1], CultureInfo.InvariantCulture),float.Parse(pArr[2], CultureInfo.InvariantCulture));
 				string rotates=hArr[3].Trim();
 				string[] rArr=rotates.Split(new char[] {','});
 	
-				Quaternion rot=new Quaternion(float.Parse(rArr[0]),float.Parse(rArr[1]),float.Parse(rArr[2]),float.Parse(rArr[3]));
+				Quaternion rot=new Quaternion(float.Parse(rArr[0], CultureInfo.InvariantCulture),float.Parse(rArr[1], CultureInfo.InvariantCulture),float.Parse(rArr[2], CultureInfo.InvariantCulture),float.Parse(rArr[3], CultureInfo.InvariantCulture));
 	
 				HintStep hs=new HintStep(b,f,pos,rot);
 				HintRecords.Add(hs);
@@ -410,7 +411,7 @@ public class GamePlayManager : MonoBehaviour
 				// Winning time attack also unlocks tap attack on this same stage.
 				levelInfo[SaveDataStructure.tap_atk.ToString()]=done.ToString();
 				if(timeLapsed<bestTime){
-					levelInfo[SaveDataStructure.time_best.ToString()]=timeLapsed.ToString();
+					levelInfo[SaveDataStructure.time_best.ToString()]=timeLapsed.ToString(CultureInfo.InvariantCulture);
 					bestTime=timeLapsed;
 				}
 				if(timeLapsed<TimeLimitation[0]){

@@ -98,7 +98,7 @@ public class ScrollSnap : MonoBehaviour {
 		int intTimeAtk = System.Convert.ToInt32(bTimeAtk);
 		mark[0]=intTimeAtk;
 		string sBestTime = levelInfo[SaveDataStructure.time_best.ToString()];
-		float fBestTime = float.Parse(sBestTime);
+		float fBestTime = float.Parse(sBestTime, System.Globalization.CultureInfo.InvariantCulture);
 		// A best time only shows once time attack is cleared; otherwise the label reads zero.
 		if(intTimeAtk==0){
 			fBestTime = 0;

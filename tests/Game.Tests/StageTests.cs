@@ -1,6 +1,7 @@
 // The stage scene stage0-1 played through the example's commands: play, hints, walking, items, doors, prisoners, exit, and the rules behind them.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -246,6 +247,12 @@ public class StageTests
 		public Quaternion Rot;
 	}
 
+	// The hint file keeps dot decimals on any device.
+	static float F(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+
 	// Ticks the hint box, readies and runs frame by frame until the last line is due; the hint footprints as they appeared, with the stage time.
 	static List<Print> ShowHints(string[] lines)
 	{
@@ -254,7 +261,7 @@ public class StageTests
 		Assert.True(Gpm.ShowHints);
 		HashSet<GameObject> seen = new HashSet<GameObject>();
 		List<Print> prints = new List<Print>();
-		for (float t = Host.DeltaTime; t < float.Parse(lines.Last().Split(';')[1]) + 1; t += Host.DeltaTime)
+		for (float t = Host.DeltaTime; t < F(lines.Last().Split(';')[1]) + 1; t += Host.DeltaTime)
 		{
 			foreach (GameObject g in Named("hintLeftStep(Clone)").Concat(Named("hintRightStep(Clone)")).Where(seen.Add))
 			{
@@ -272,9 +279,9 @@ public class StageTests
 		for (int i = 0; i < lines.Length; i++)
 		{
 			string[] f = lines[i].Split(';');
-			float[] p = f[2].Split(',').Select(float.Parse).ToArray(), r = f[3].Split(',').Select(float.Parse).ToArray();
+			float[] p = f[2].Split(',').Select(F).ToArray(), r = f[3].Split(',').Select(F).ToArray();
 			Assert.Equal(bool.Parse(f[0]) ? "hintRightStep(Clone)" : "hintLeftStep(Clone)", prints[i].Name);
-			Assert.True(prints[i].Time >= float.Parse(f[1]) - 0.05f, "step " + i + " early at " + prints[i].Time);
+			Assert.True(prints[i].Time >= F(f[1]) - 0.05f, "step " + i + " early at " + prints[i].Time);
 			Assert.True(Vector3.Distance(new Vector3(p[0], p[1], p[2]), prints[i].Pos) < 1e-3f, "step " + i + " at " + prints[i].Pos);
 			Assert.True(Quaternion.Angle(new Quaternion(r[0], r[1], r[2], r[3]), prints[i].Rot) < 0.5f, "step " + i + " turned");
 		}
@@ -284,7 +291,7 @@ public class StageTests
 	public void HintsRecordAWonRunAndShowTheShippedStepsInTimeOrder()
 	{
 		string[] recorded = RecordedWin();
-		float[] times = recorded.Select(l => float.Parse(l.Split(';')[1])).ToArray();
+		float[] times = recorded.Select(l => F(l.Split(';')[1])).ToArray();
 		Assert.True(recorded.Length > 20);
 		Assert.Equal(times.OrderBy(t => t), times);
 		Assert.Contains(recorded, l => l.StartsWith("True;"));
@@ -298,18 +305,24 @@ public class StageTests
 	[Fact]
 	public void HintFileReadsBackWhatARecordedRunWrote()
 	{
-		string[] recorded = RecordedWin();
+		// recorded and read on a comma-decimal device
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		// stage0-2 is the same map; its hint asset is the recorded file
 		string asset = Path.Combine(AppContext.BaseDirectory, "Resources", "hint_2.txt");
-		File.Copy(Path.Combine(dir, "hint_1.txt"), asset, true);
 		try
 		{
+			string[] recorded = RecordedWin();
+			Assert.All(recorded, l => Assert.Equal(9, l.Split(';', ',').Length));
+			Assert.Equal(15, Saved()[0].Split(',').Length);
+			File.Copy(Path.Combine(dir, "hint_1.txt"), asset, true);
 			Load("stage0-2", GameMode.time_attack, Fresh, Replayed);
 			Match(recorded, ShowHints(recorded));
 		}
 		finally
 		{
 			File.Delete(asset);
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 

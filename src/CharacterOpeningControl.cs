@@ -11,6 +11,7 @@ public class CharacterOpeningControl : MonoBehaviour {
 	
 	void  Start (){
 		agent = GetComponent<NavMeshAgent>();
+		previousPosition = transform.position;
 	}
 	public void GoToTheSpot ()
 	{

@@ -425,14 +425,13 @@ public class GameMechanism : MonoBehaviour {
 	public string GetFormattedTime(float timer){
 		string output=string.Empty;
 
-		// For example, 75.5 s gives 1 minute, 15 seconds and 500 ms, which formats as "01:15:50".
-		int minuteP=(int)(timer/60);
-		int secP=(int)(timer%60);
-		int msP=(int)((timer*1000)%1000);
-
-		// Turns milliseconds into hundredths, e.g. 1.237 s gives 237 ms, then 23.7, which rounds
-		// to 24. A value of 995 ms or more rounds up to 100 and shows three digits.
-		msP=Mathf.RoundToInt((float)msP/10);
+		// Rounds to hundredths first, so 995 ms or more carries into the seconds. For example,
+		// 75.5 s gives 1 minute, 15 seconds and 50 hundredths, which formats as "01:15:50", and
+		// 1.237 s gives 24 hundredths.
+		int hundredths=Mathf.RoundToInt(timer*100);
+		int minuteP=hundredths/6000;
+		int secP=hundredths/100%60;
+		int msP=hundredths%100;
 
 		if(minuteP<10){
 			minS="0"+minuteP;

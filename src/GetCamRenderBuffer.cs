@@ -38,6 +38,13 @@ public class GetCamRenderBuffer : MonoBehaviour
 		
 	}
 	
+	void OnDestroy()
+	{
+		surface.Release();
+		mask.Release();
+		hidden.Release();
+	}
+	
 	void Update () 	
 	{	
 		// Aspect follows the live screen, not the texture size.

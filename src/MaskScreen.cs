@@ -28,6 +28,11 @@ public class MaskScreen : ImageEffectBase {
 		Mask_cam.targetTexture = overlay_mask;
     }
 
+    void OnDestroy()
+    {
+		overlay_mask.Release();
+    }
+
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
 		// Reassigned before each blit so the mask camera keeps rendering into overlay_mask.

@@ -28,6 +28,11 @@ public class OverlayScreen : ImageEffectBase {
 		Outline_color.targetTexture = overlay_color;
     }
 
+    void OnDestroy()
+    {
+		overlay_color.Release();
+    }
+
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
 		// Reassigned before each blit so the outline camera keeps rendering into overlay_color.

@@ -14,6 +14,11 @@ public class ReadCamBuffer : MonoBehaviour
 	    camera.targetTexture = currentRT;
 	}
 	
+	void OnDestroy()
+	{
+		currentRT.Release();
+	}
+	
 	void Update () 
 	{
 		// Mirrors the main camera's pose each frame; needs a camera tagged MainCamera.

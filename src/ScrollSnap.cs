@@ -46,12 +46,12 @@ public class ScrollSnap : MonoBehaviour {
 
 	private string GetFormattedTime(float timer){
 		string strTime = string.Empty;
-		int minutes = (int)(timer / 60);
-		int seconds = (int)(timer % 60);
-		// Fraction kept as hundredths: 75.456 seconds gives 456 milliseconds, rounded to 46, shown
-		// as "01:15:46".
-		int millseconds = (int)(timer*1000%1000);
-		millseconds =Mathf.RoundToInt(millseconds/10f); 
+		// Rounded to hundredths first so that .995 carries into the seconds: 75.456 seconds gives
+		// 7546 hundredths, shown as "01:15:46".
+		int hundredths = Mathf.RoundToInt(timer*100);
+		int minutes = hundredths / 6000;
+		int seconds = hundredths / 100 % 60;
+		int millseconds = hundredths % 100;
 		
 		string minuteStr = string.Empty;
 		string secondStr = string.Empty;
@@ -161,6 +161,9 @@ public class ScrollSnap : MonoBehaviour {
 		// the panel moves opposite to the index.
 		if (distance<0) {
 			moveDirectionDumbCorrection = -1; // after set this, the carousel will behave in the intended way instead of move reversely.
+		}
+		else if (distance==0) {
+			moveDirectionDumbCorrection = 0;
 		}
 		currentPos = mTrans.localPosition;
 		float distanceFromStart = Mathf.Abs(currentPos.x);

@@ -20,6 +20,10 @@ namespace UnityEngine
 			return true;
 		}
 
+		public void Release()
+		{
+		}
+
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
 		{
 			return new RenderTexture(width, height, depthBuffer);

@@ -174,7 +174,7 @@ public class AchievementManager : MonoBehaviour
 				
 				if( SA_Singleton<GooglePlayManager>.HasInstance )
 				{
-					GPAchievement gpa = SA_Singleton<GooglePlayManager>.instance.GetAchievement(aID) as GPAchievement;
+					GPAchievement gpa = SA_Singleton<GooglePlayManager>.instance.GetAchievement(aID);
 					
 					if( gpa != null )
 					{

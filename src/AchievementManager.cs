@@ -305,8 +305,7 @@ public class AchievementManager : MonoBehaviour
 	{
 		int index = (int) title;
 		Dictionary<string, string> subData = TitleInfo[index] as Dictionary <string, string>;
-		string message = subData [TitleDataStruct.messaged.ToString ()];
-		return message;
+		return subData [TitleDataStruct.messaged.ToString ()];
 	}
 	
 	int GetTitleProgress( TrophyTitles title )
@@ -314,8 +313,7 @@ public class AchievementManager : MonoBehaviour
 		int index = (int)title;
 		Dictionary<string, string> subData = TitleInfo[index] as Dictionary <string, string>;
 		
-		int result = int.Parse ( subData [TitleDataStruct.progress.ToString ()] );
-		return result;
+		return int.Parse ( subData [TitleDataStruct.progress.ToString ()] );
 	}
 	
 	void CheckFreshBreakerTitle()

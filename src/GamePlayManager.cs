@@ -305,8 +305,7 @@ public class GamePlayManager : MonoBehaviour
 		}
 		//char action
 		public void AddFootSteps(bool right, Vector3 pos,Quaternion dir){
-			HintStep hs=new HintStep(right,lapseTime,pos,dir);
-			HintRecords.Add(hs);
+			HintRecords.Add(new HintStep(right,lapseTime,pos,dir));
 		}
 		//save hint play data to txt
 		void ReWriteHintData(){
@@ -349,8 +348,7 @@ public class GamePlayManager : MonoBehaviour
 	
 				Quaternion rot=new Quaternion(float.Parse(rArr[0], CultureInfo.InvariantCulture),float.Parse(rArr[1], CultureInfo.InvariantCulture),float.Parse(rArr[2], CultureInfo.InvariantCulture),float.Parse(rArr[3], CultureInfo.InvariantCulture));
 	
-				HintStep hs=new HintStep(b,f,pos,rot);
-				HintRecords.Add(hs);
+				HintRecords.Add(new HintStep(b,f,pos,rot));
 			}
 		}
 		/// <summary>

@@ -695,24 +695,24 @@ public class AchievementManager : MonoBehaviour
 	int CheckBadgesInAnyMode( int stageA, int stageB, int stageC )
 	{
 		int result = 0;
-		int badgeA = SaveManager.GetStageTimeModeBadge(stageA);
-		int badgeAA = SaveManager.GetStageTapModeBadge(stageA);
+		int timeBadgeA = SaveManager.GetStageTimeModeBadge(stageA);
+		int tapBadgeA = SaveManager.GetStageTapModeBadge(stageA);
 		
-		if( badgeA == 3 || badgeAA == 3  )
+		if( timeBadgeA == 3 || tapBadgeA == 3  )
 		{
 			result ++;
 		}
-		int badgeB = SaveManager.GetStageTimeModeBadge(stageB);
-		int badgeBB = SaveManager.GetStageTapModeBadge(stageB);
+		int timeBadgeB = SaveManager.GetStageTimeModeBadge(stageB);
+		int tapBadgeB = SaveManager.GetStageTapModeBadge(stageB);
 		
-		if( badgeB == 3 || badgeBB == 3 )
+		if( timeBadgeB == 3 || tapBadgeB == 3 )
 		{
 			result ++;
 		}
-		int badgeC = SaveManager.GetStageTimeModeBadge(stageC);
-		int badgeCC = SaveManager.GetStageTapModeBadge(stageC);
+		int timeBadgeC = SaveManager.GetStageTimeModeBadge(stageC);
+		int tapBadgeC = SaveManager.GetStageTapModeBadge(stageC);
 		
-		if(  badgeC == 3 || badgeCC == 3 )
+		if(  timeBadgeC == 3 || tapBadgeC == 3 )
 		{
 			result ++;
 		}

@@ -273,9 +273,9 @@ public class GamePlayManager : MonoBehaviour
 			List<Vector3> dList=(List<Vector3>) savedDeadData[lvIndex];
 			foreach(Vector3 pos in dList){
 				int randNum=UnityEngine.Random.Range(0,2);
-				float normal=1;
+				float zSign=1;
 				if(randNum==0){
-					normal=-1;
+					zSign=-1;
 				}
 				// A position of exactly (0,0.15,0) is skipped. This is the point ReWriteDeadData
 				// would record for an ally standing at the origin.
@@ -284,7 +284,7 @@ public class GamePlayManager : MonoBehaviour
 					GameObject bStone = Instantiate(body.gameObject, pos,randDir) as GameObject;
 					// A random sign on the z scale mirrors about half the bodies so that they do
 					// not all look alike.
-					bStone.transform.localScale=new Vector3(1,1,normal);
+					bStone.transform.localScale=new Vector3(1,1,zSign);
 				}
 			}	
 		}
@@ -335,11 +335,11 @@ public class GamePlayManager : MonoBehaviour
 			HintRecords.Clear();
 			string fileName="hint_"+lvNum.ToString();
 			TextAsset hintData=Resources.Load(fileName) as TextAsset; 
-			string[] hintRange=hintData.text.Split(new char[] { '\n'});
-			foreach(string stepArr in hintRange){
-				string[] hArr=stepArr.Split(new char[] {';' });
-				bool b=bool.Parse(hArr[0]);
-				float f=float.Parse(hArr[1], CultureInfo.InvariantCulture);
+			string[] hintLines=hintData.text.Split(new char[] { '\n'});
+			foreach(string stepLine in hintLines){
+				string[] hArr=stepLine.Split(new char[] {';' });
+				bool right=bool.Parse(hArr[0]);
+				float stepTime=float.Parse(hArr[1], CultureInfo.InvariantCulture);
 				string position=hArr[2];
 				string[] pArr=position.Split(new char[] {','});
 				Vector3 pos=new Vector3(float.Parse(pArr[0], CultureInfo.InvariantCulture),float.Parse(pArr[1], CultureInfo.InvariantCulture),float.Parse(pArr[2], CultureInfo.InvariantCulture));
@@ -348,7 +348,7 @@ public class GamePlayManager : MonoBehaviour
 	
 				Quaternion rot=new Quaternion(float.Parse(rArr[0], CultureInfo.InvariantCulture),float.Parse(rArr[1], CultureInfo.InvariantCulture),float.Parse(rArr[2], CultureInfo.InvariantCulture),float.Parse(rArr[3], CultureInfo.InvariantCulture));
 	
-				HintRecords.Add(new HintStep(b,f,pos,rot));
+				HintRecords.Add(new HintStep(right,stepTime,pos,rot));
 			}
 		}
 		/// <summary>
@@ -374,7 +374,7 @@ public class GamePlayManager : MonoBehaviour
 		/// pass is not higher. A run with hints on caps the time-attack badge at 1.
 		/// </summary>
 		void ReWriteWonStateData(GameMode gMode){
-			bool done=true;
+			bool unlocked=true;
 			int lvIndex=lvNum-1;
 		
 			int tapLapsed=gmm.GetTapLapsed();
@@ -404,10 +404,10 @@ public class GamePlayManager : MonoBehaviour
 				// is at lvNum-1.
 				if(lvNum%10!=0){
 					nextLevelInfo=(Dictionary<string, string>)savedData[lvNum];
-					nextLevelInfo[SaveDataStructure.time_atk.ToString()]=done.ToString();
+					nextLevelInfo[SaveDataStructure.time_atk.ToString()]=unlocked.ToString();
 				}
 				// Winning time attack also unlocks tap attack on this same stage.
-				levelInfo[SaveDataStructure.tap_atk.ToString()]=done.ToString();
+				levelInfo[SaveDataStructure.tap_atk.ToString()]=unlocked.ToString();
 				if(timeLapsed<bestTime){
 					levelInfo[SaveDataStructure.time_best.ToString()]=timeLapsed.ToString(CultureInfo.InvariantCulture);
 					bestTime=timeLapsed;

@@ -21,7 +21,7 @@ public class LoadingFadeIn : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		if(LoadingPanel){
-			loadingScreen = (GameObject) NGUITools.AddChild(GameObject.Find("UI_Camera"), LoadingPanel.gameObject);
+			loadingScreen = NGUITools.AddChild(GameObject.Find("UI_Camera"), LoadingPanel.gameObject);
 			if(loadingScreen){
 				loadingBG = BasicHelper.FindAnyChildren(loadingScreen.transform, "black_bg");
 				indicator = BasicHelper.FindAnyChildren(loadingScreen.transform, "logo_indicator");

@@ -77,9 +77,8 @@ public class LevelNumDisplay : MonoBehaviour {
 
 		for(int i=baseNum; i<max; i++){
 			Dictionary<string, string> dic = (Dictionary<string, string>)levelInfo[i];
-			string av = dic[SaveDataStructure.tap_atk.ToString()];
 			// bool.Parse throws unless the value is "True" or "False" (case ignored).
-			bool availible = bool.Parse(av);
+			bool availible = bool.Parse(dic[SaveDataStructure.tap_atk.ToString()]);
 
 			if(availible){
 				count ++;

@@ -172,8 +172,7 @@ public class SaveFileManager : MonoBehaviour {
                         string x = subData[i].x.ToString(CultureInfo.InvariantCulture);
 			string z = subData[i].z.ToString(CultureInfo.InvariantCulture);
 
-			string temp = x + "," + z; 
-			value += temp;
+			value += x + "," + z;
 			if (i < (subData.Count - 1)){
 				value += ";";
 			}
@@ -206,8 +205,7 @@ public class SaveFileManager : MonoBehaviour {
 			writer = File.CreateText(DEAD_FILE);
 			// for each stage, write 0,0 as default
 			for (int j  = 0; j < allLVCount; j++) {
-				string sp = "0,0";
-				writer.WriteLine(sp);			
+				writer.WriteLine("0,0");			
 			}
 			writer.Close();			
 		}
@@ -249,9 +247,8 @@ public class SaveFileManager : MonoBehaviour {
 		for (int i = 0; i < Enum.GetNames(typeof(TrophyTitles)).Length; i++){
 			// Only progress and messaged are reset; the title name and sections are kept.
 			Dictionary<string, string> data = (Dictionary<string, string>)TitleInfo[i];
-			bool msg = false;
 			data[TitleDataStruct.progress.ToString()] = 0.ToString();
-			data[TitleDataStruct.messaged.ToString()] = msg.ToString();
+			data[TitleDataStruct.messaged.ToString()] = false.ToString();
 		}
 		
 		ReWriteTitleFile(TitleInfo);
@@ -260,8 +257,7 @@ public class SaveFileManager : MonoBehaviour {
 		writer = new StreamWriter(DEAD_FILE);
 		
 		for (int j  = 0; j < allLVCount; j++) {
-			string sp = "0,0";
-			writer.WriteLine(sp);			
+			writer.WriteLine("0,0");			
 			LevelDeadInfo[j] = new List<Vector3> { new Vector3(0, 0.15f, 0) };
 		}
 		writer.Close();
@@ -393,8 +389,7 @@ public class SaveFileManager : MonoBehaviour {
 				string x = index[i].x.ToString(CultureInfo.InvariantCulture);
 				string z = index[i].z.ToString(CultureInfo.InvariantCulture);
 
-				string temp = x + "," + z; 
-				saveData += temp;
+				saveData += x + "," + z;
 				if (i < (index.Count - 1)) {
 					saveData += ";";
 				}
@@ -571,11 +566,10 @@ public class SaveFileManager : MonoBehaviour {
 		// badges meet 0, 10 and 20, so worlds 0 to 2 unlock. Unlocking also sets time_atk on the
 		// world's first stage (index i*10) and saves at once.
 		int tBadges = GetTotalBadges();
-		int[] iPhoneLimits = iPhoneLockPoints;
 		int[] unlocks= new int[6];
 
 		for (int i = 0; i < 6; i++) {
-			if (tBadges >= iPhoneLimits[i] * 10) {
+			if (tBadges >= iPhoneLockPoints[i] * 10) {
 				unlocks[i] = 1;
 				Dictionary <string, string> subData = (Dictionary <string, string>)LevelInfo[i * 10];
 				bool tgLock = bool.Parse(subData[SaveDataStructure.time_atk.ToString()]);

@@ -222,9 +222,9 @@ public class GameMechanism : MonoBehaviour {
 		
 		// Random.Range with int bounds excludes the upper bound, so any index into the pool can be
 		// picked. An empty pool makes the index 0 and the cast below throws.
-		int maxNum=UnityEngine.Random.Range(0,ReSpawnPoint.Count);
+		int spawnIndex=UnityEngine.Random.Range(0,ReSpawnPoint.Count);
 		
-		Transform spawnPointBuf=(Transform)ReSpawnPoint[maxNum];
+		Transform spawnPointBuf=(Transform)ReSpawnPoint[spawnIndex];
 		
 		if(spawnPointBuf.GetComponent<PrisonStore>()){
 			spawnPointBuf.GetComponent<PrisonStore>().Prison=prison;

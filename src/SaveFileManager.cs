@@ -336,12 +336,12 @@ public class SaveFileManager : MonoBehaviour {
 		writer = new StreamWriter(FILE_NAME);
 
 		// initialize the dictionary list
-		foreach (Dictionary <string, string> index in savedData){
+		foreach (Dictionary <string, string> level in savedData){
 			string saveData = string.Empty;
-    		for (int i = 0; i < index.Count; i++) {
+    		for (int i = 0; i < level.Count; i++) {
        			string key = ((SaveDataStructure) i).ToString();
-        		saveData += index[key];
-        		if (i < (index.Count - 1)) {
+        		saveData += level[key];
+        		if (i < (level.Count - 1)) {
         			saveData += ",";
         		}
     		}
@@ -359,12 +359,12 @@ public class SaveFileManager : MonoBehaviour {
 		writer = new StreamWriter(TITLE_FILE);
 		
 		// initialize the dictionary list
-		foreach (Dictionary <string, string> index in savedData){
+		foreach (Dictionary <string, string> title in savedData){
 			string saveData = string.Empty;
-			for (int i = 0; i < index.Count; i++) {
+			for (int i = 0; i < title.Count; i++) {
 				string key = ((TitleDataStruct) i).ToString();
-				saveData += index[key];
-				if (i < (index.Count - 1)) {
+				saveData += title[key];
+				if (i < (title.Count - 1)) {
 					saveData += ",";
 				}
 			}
@@ -383,14 +383,14 @@ public class SaveFileManager : MonoBehaviour {
 		writer = new StreamWriter(DEAD_FILE);
 		
 		// initialize the dictionary list
-		foreach (List <Vector3> index in savedData){
+		foreach (List <Vector3> points in savedData){
 			string saveData = string.Empty;
-			for (int i = 0; i < index.Count; i++) {
-				string x = index[i].x.ToString(CultureInfo.InvariantCulture);
-				string z = index[i].z.ToString(CultureInfo.InvariantCulture);
+			for (int i = 0; i < points.Count; i++) {
+				string x = points[i].x.ToString(CultureInfo.InvariantCulture);
+				string z = points[i].z.ToString(CultureInfo.InvariantCulture);
 
 				saveData += x + "," + z;
-				if (i < (index.Count - 1)) {
+				if (i < (points.Count - 1)) {
 					saveData += ";";
 				}
 
@@ -550,10 +550,10 @@ public class SaveFileManager : MonoBehaviour {
 	// get how many titles has been achieved
 	public int GetTotalAchievedTitle() {
 		int tTitle = 0;
-		foreach (Dictionary <string, string> index in TitleInfo) {
+		foreach (Dictionary <string, string> title in TitleInfo) {
 			// bool.ToString gives "False", so any other stored text, including a different case,
 			// counts as achieved.
-			if (index[TitleDataStruct.messaged.ToString()] != false.ToString()) {
+			if (title[TitleDataStruct.messaged.ToString()] != false.ToString()) {
 				tTitle++;
 			}
 		}
@@ -572,8 +572,8 @@ public class SaveFileManager : MonoBehaviour {
 			if (tBadges >= iPhoneLockPoints[i] * 10) {
 				unlocks[i] = 1;
 				Dictionary <string, string> subData = (Dictionary <string, string>)LevelInfo[i * 10];
-				bool tgLock = bool.Parse(subData[SaveDataStructure.time_atk.ToString()]);
-				if (tgLock == false) {
+				bool unlocked = bool.Parse(subData[SaveDataStructure.time_atk.ToString()]);
+				if (unlocked == false) {
 					subData[SaveDataStructure.time_atk.ToString()] = true.ToString();
 					ReWriteSavedFile(LevelInfo);
 				}

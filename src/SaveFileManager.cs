@@ -172,8 +172,7 @@ public class SaveFileManager : MonoBehaviour {
                         string x = subData[i].x.ToString(CultureInfo.InvariantCulture);
 			string z = subData[i].z.ToString(CultureInfo.InvariantCulture);
 
-			string temp = x + "," + z; 
-			value += temp;
+			value += x + "," + z;
 			if (i < (subData.Count - 1)){
 				value += ";";
 			}
@@ -206,8 +205,7 @@ public class SaveFileManager : MonoBehaviour {
 			writer = File.CreateText(DEAD_FILE);
 			// for each stage, write 0,0 as default
 			for (int j  = 0; j < allLVCount; j++) {
-				string sp = "0,0";
-				writer.WriteLine(sp);			
+				writer.WriteLine("0,0");			
 			}
 			writer.Close();			
 		}
@@ -249,9 +247,8 @@ public class SaveFileManager : MonoBehaviour {
 		for (int i = 0; i < Enum.GetNames(typeof(TrophyTitles)).Length; i++){
 			// Only progress and messaged are reset; the title name and sections are kept.
 			Dictionary<string, string> data = (Dictionary<string, string>)TitleInfo[i];
-			bool msg = false;
 			data[TitleDataStruct.progress.ToString()] = 0.ToString();
-			data[TitleDataStruct.messaged.ToString()] = msg.ToString();
+			data[TitleDataStruct.messaged.ToString()] = false.ToString();
 		}
 		
 		ReWriteTitleFile(TitleInfo);
@@ -260,8 +257,7 @@ public class SaveFileManager : MonoBehaviour {
 		writer = new StreamWriter(DEAD_FILE);
 		
 		for (int j  = 0; j < allLVCount; j++) {
-			string sp = "0,0";
-			writer.WriteLine(sp);			
+			writer.WriteLine("0,0");			
 			LevelDeadInfo[j] = new List<Vector3> { new Vector3(0, 0.15f, 0) };
 		}
 		writer.Close();
@@ -340,12 +336,12 @@ public class SaveFileManager : MonoBehaviour {
 		writer = new StreamWriter(FILE_NAME);
 
 		// initialize the dictionary list
-		foreach (Dictionary <string, string> index in savedData){
+		foreach (Dictionary <string, string> level in savedData){
 			string saveData = string.Empty;
-    		for (int i = 0; i < index.Count; i++) {
+    		for (int i = 0; i < level.Count; i++) {
        			string key = ((SaveDataStructure) i).ToString();
-        		saveData += index[key];
-        		if (i < (index.Count - 1)) {
+        		saveData += level[key];
+        		if (i < (level.Count - 1)) {
         			saveData += ",";
         		}
     		}
@@ -363,12 +359,12 @@ public class SaveFileManager : MonoBehaviour {
 		writer = new StreamWriter(TITLE_FILE);
 		
 		// initialize the dictionary list
-		foreach (Dictionary <string, string> index in savedData){
+		foreach (Dictionary <string, string> title in savedData){
 			string saveData = string.Empty;
-			for (int i = 0; i < index.Count; i++) {
+			for (int i = 0; i < title.Count; i++) {
 				string key = ((TitleDataStruct) i).ToString();
-				saveData += index[key];
-				if (i < (index.Count - 1)) {
+				saveData += title[key];
+				if (i < (title.Count - 1)) {
 					saveData += ",";
 				}
 			}
@@ -387,15 +383,14 @@ public class SaveFileManager : MonoBehaviour {
 		writer = new StreamWriter(DEAD_FILE);
 		
 		// initialize the dictionary list
-		foreach (List <Vector3> index in savedData){
+		foreach (List <Vector3> points in savedData){
 			string saveData = string.Empty;
-			for (int i = 0; i < index.Count; i++) {
-				string x = index[i].x.ToString(CultureInfo.InvariantCulture);
-				string z = index[i].z.ToString(CultureInfo.InvariantCulture);
+			for (int i = 0; i < points.Count; i++) {
+				string x = points[i].x.ToString(CultureInfo.InvariantCulture);
+				string z = points[i].z.ToString(CultureInfo.InvariantCulture);
 
-				string temp = x + "," + z; 
-				saveData += temp;
-				if (i < (index.Count - 1)) {
+				saveData += x + "," + z;
+				if (i < (points.Count - 1)) {
 					saveData += ";";
 				}
 
@@ -555,10 +550,10 @@ public class SaveFileManager : MonoBehaviour {
 	// get how many titles has been achieved
 	public int GetTotalAchievedTitle() {
 		int tTitle = 0;
-		foreach (Dictionary <string, string> index in TitleInfo) {
+		foreach (Dictionary <string, string> title in TitleInfo) {
 			// bool.ToString gives "False", so any other stored text, including a different case,
 			// counts as achieved.
-			if (index[TitleDataStruct.messaged.ToString()] != false.ToString()) {
+			if (title[TitleDataStruct.messaged.ToString()] != false.ToString()) {
 				tTitle++;
 			}
 		}
@@ -571,15 +566,14 @@ public class SaveFileManager : MonoBehaviour {
 		// badges meet 0, 10 and 20, so worlds 0 to 2 unlock. Unlocking also sets time_atk on the
 		// world's first stage (index i*10) and saves at once.
 		int tBadges = GetTotalBadges();
-		int[] iPhoneLimits = iPhoneLockPoints;
 		int[] unlocks= new int[6];
 
 		for (int i = 0; i < 6; i++) {
-			if (tBadges >= iPhoneLimits[i] * 10) {
+			if (tBadges >= iPhoneLockPoints[i] * 10) {
 				unlocks[i] = 1;
 				Dictionary <string, string> subData = (Dictionary <string, string>)LevelInfo[i * 10];
-				bool tgLock = bool.Parse(subData[SaveDataStructure.time_atk.ToString()]);
-				if (tgLock == false) {
+				bool unlocked = bool.Parse(subData[SaveDataStructure.time_atk.ToString()]);
+				if (unlocked == false) {
 					subData[SaveDataStructure.time_atk.ToString()] = true.ToString();
 					ReWriteSavedFile(LevelInfo);
 				}

@@ -175,7 +175,7 @@ public class OpenDoors : MonoBehaviour {
 			// the existing icon.
 			if(LockIconInstance==null)
 			{
-				LockIconInstance = NGUITools.AddChild(GameObject.Find("Main_Panel").gameObject, iconPrefab) as GameObject;
+				LockIconInstance = NGUITools.AddChild(GameObject.Find("Main_Panel").gameObject, iconPrefab);
 				LockIconInstance.layer = 8;
 			
 				LockIconInstance.GetComponent<UIFollowTarget>().uiCamera = GameObject.Find("UI_Camera").camera;
@@ -204,7 +204,7 @@ public class OpenDoors : MonoBehaviour {
 				// rather than reused when the hero arrives.
 				Destroy(LockIconInstance);
 				LockIconInstance = null;
-				LockIconInstance = NGUITools.AddChild(GameObject.Find("Main_Panel").gameObject, iconPrefab) as GameObject;
+				LockIconInstance = NGUITools.AddChild(GameObject.Find("Main_Panel").gameObject, iconPrefab);
 				LockIconInstance.layer = 8;
 			
 				LockIconInstance.GetComponent<UIFollowTarget>().uiCamera = GameObject.Find("UI_Camera").camera;

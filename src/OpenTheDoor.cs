@@ -84,7 +84,7 @@ public class OpenTheDoor : MonoBehaviour {
 				
 				if(LockIcon && LockIconInstance == null)
 				{
-					LockIconInstance= NGUITools.AddChild(GameObject.Find("Main_Panel").gameObject, LockIcon.gameObject) as GameObject;
+					LockIconInstance= NGUITools.AddChild(GameObject.Find("Main_Panel").gameObject, LockIcon.gameObject);
 					LockIconInstance.layer = 8;
 					UIFollowTarget ft = LockIconInstance.GetComponent<UIFollowTarget>();
 					ft.target = this.UIAnchor;

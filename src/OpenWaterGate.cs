@@ -42,7 +42,7 @@ public class OpenWaterGate : MonoBehaviour {
 			{
 				if(LockIconInstance==null)
 				{
-					LockIconInstance = NGUITools.AddChild(GameObject.Find("Main_Panel").gameObject, LockIcon.gameObject) as GameObject;
+					LockIconInstance = NGUITools.AddChild(GameObject.Find("Main_Panel").gameObject, LockIcon.gameObject);
 					LockIconInstance.layer = 8;
 				
 					LockIconInstance.GetComponent<UIFollowTarget>().uiCamera = GameObject.Find("UI_Camera").camera;

@@ -23,7 +23,7 @@ public class ReturnPointActs : MonoBehaviour {
 		gm = GameObject.Find("GameManager").GetComponent<GameMechanism>();
 		gpm = GameObject.Find("GameManager").GetComponent<GamePlayManager>();
 		
-		lockInstance = NGUITools.AddChild(GameObject.Find("Main_Panel").gameObject, LockPrefab) as GameObject;
+		lockInstance = NGUITools.AddChild(GameObject.Find("Main_Panel").gameObject, LockPrefab);
 		lockInstance.layer = 8;
 		lockInstance.GetComponent<UIFollowTarget>().uiCamera = GameObject.Find("UI_Camera").camera;
 		lockInstance.GetComponent<UIFollowTarget>().gameCamera = Camera.main;

@@ -50,14 +50,14 @@ public class LampSwitchFSM : MonoBehaviour {
 		}
 		line.SetVertexCount(linePoints.Count*2);
 		for(int i=0; i < linePoints.Count; i++){
-			Transform stuffPos =  (Transform)linePoints[i];
+			Transform linePoint =  (Transform)linePoints[i];
 			// Wires are drawn at a fixed height of 2.2.
-			Vector3 PointPos =  new Vector3(stuffPos.position.x, 2.2f, stuffPos.position.z);
+			Vector3 PointPos =  new Vector3(linePoint.position.x, 2.2f, linePoint.position.z);
 			line.SetPosition(i, PointPos);
 		}
 		for(int i=0; i < linePoints.Count; i++){
-			Transform stuffPos =  (Transform)linePoints[linePoints.Count-(i+1)];
-			Vector3 PointPos =  new Vector3(stuffPos.position.x, 2.2f, stuffPos.position.z);
+			Transform linePoint =  (Transform)linePoints[linePoints.Count-(i+1)];
+			Vector3 PointPos =  new Vector3(linePoint.position.x, 2.2f, linePoint.position.z);
 			line.SetPosition(i + linePoints.Count, PointPos);
 		}
 

@@ -76,10 +76,10 @@ namespace BehaviorDesigner.Runtime.Tasks.Movement
 			path = new UnityEngine.NavMeshPath();
 			navMeshAgent.CalculatePath (homePos, path);
 
-			Vector3 p = gAI.CheckLockedDoorOnThePath (path);
+			Vector3 doorPos = gAI.CheckLockedDoorOnThePath (path);
 
-			if (p != Vector3.zero) {
-				navMeshAgent.SetDestination (p);
+			if (doorPos != Vector3.zero) {
+				navMeshAgent.SetDestination (doorPos);
 			} else {
 				navMeshAgent.SetDestination(homePos);
 			}

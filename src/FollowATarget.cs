@@ -93,7 +93,7 @@ public class FollowATarget : MonoBehaviour {
             distance = Vector3.Distance(w[i], w[i - 1]);
             rayDir = (w[i] - w[i - 1]) / distance;
             newRay = new Ray(w[i - 1], rayDir);
-            if (Physics.Raycast(newRay, out hit, distance, (int)DoorMask)) {
+            if (Physics.Raycast(newRay, out hit, distance, DoorMask)) {
                 if (hit.transform.gameObject.layer == 23 && hit.transform.parent.parent.GetComponentInChildren<OpenDoors>().Locked) {
                     // Returns a point 0.4 back from the door toward the previous corner, kept at
                     // this prisoner's height.

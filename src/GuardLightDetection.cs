@@ -283,8 +283,7 @@ public class GuardLightDetection : MonoBehaviour {
 		newRay = new Ray(startPos,rayDir);
 		RaycastHit raycast;
 		if(Physics.Raycast(newRay,out raycast,len,CaptureMask)){
-			string raycast_name = raycast.transform.name;
-			if(raycast_name.StartsWith("polySurface")){
+			if(raycast.transform.name.StartsWith("polySurface")){
 				see = true;
 			}
 		}

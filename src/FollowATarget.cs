@@ -78,28 +78,28 @@ public class FollowATarget : MonoBehaviour {
 
     Vector3 CheckLockedDoorOnThePath(NavMeshPath path) {
         float distance = 0.1f;
-        Vector3[] w = path.corners;
+        Vector3[] corners = path.corners;
         IList temp = new System.Collections.Generic.List<Vector3>();
-        foreach (Vector3 corner in w) {
+        foreach (Vector3 corner in corners) {
             // Corners are lifted 0.5 so the rays run above the floor between corners.
             temp.Add(corner + new Vector3(0.0f,0.5f,0.0f));
         }
-        w = new Vector3[temp.Count];
-        temp.CopyTo(w, 0);
+        corners = new Vector3[temp.Count];
+        temp.CopyTo(corners, 0);
         RaycastHit hit;
-        for (int i = 1; i < w.Length; i++) {
+        for (int i = 1; i < corners.Length; i++) {
             // Two equal corners give distance 0, and the division below then yields a non-finite
             // direction.
-            distance = Vector3.Distance(w[i], w[i - 1]);
-            rayDir = (w[i] - w[i - 1]) / distance;
-            newRay = new Ray(w[i - 1], rayDir);
+            distance = Vector3.Distance(corners[i], corners[i - 1]);
+            rayDir = (corners[i] - corners[i - 1]) / distance;
+            newRay = new Ray(corners[i - 1], rayDir);
             if (Physics.Raycast(newRay, out hit, distance, DoorMask)) {
                 if (hit.transform.gameObject.layer == 23 && hit.transform.parent.parent.GetComponentInChildren<OpenDoors>().Locked) {
                     // Returns a point 0.4 back from the door toward the previous corner, kept at
                     // this prisoner's height.
-                    Vector3 tempVec = hit.point + (w[i - 1] - hit.point) / Vector3.Distance(w[i - 1], hit.point) * 0.4f;
-                    tempVec = new Vector3(tempVec.x, transform.position.y, tempVec.z);
-                    return tempVec;
+                    Vector3 stopPoint = hit.point + (corners[i - 1] - hit.point) / Vector3.Distance(corners[i - 1], hit.point) * 0.4f;
+                    stopPoint = new Vector3(stopPoint.x, transform.position.y, stopPoint.z);
+                    return stopPoint;
                 }
             }
         }

@@ -203,12 +203,12 @@ public class GuardLightDetection : MonoBehaviour {
 				RaycastHit hitRaycast;
 				if(Physics.Raycast(newRay,out hitRaycast,extraLength,LampMask)){
 					if(hitRaycast.transform.tag == "lamp"){
-						Vector3 cross = hitRaycast.transform.position - hitRaycast.point;
-						Debug.DrawRay(hitRaycast.point,cross,Color.cyan);
+						Vector3 toLampCentre = hitRaycast.transform.position - hitRaycast.point;
+						Debug.DrawRay(hitRaycast.point,toLampCentre,Color.cyan);
 						RaycastHit lightRay;
 						// From a lamp surface hit, casts toward the lamp centre, at most
 						// lampRadius plus 0.1, to see whether a bulb is reached.
-						if(Physics.Raycast(new Ray(hitRaycast.point,cross),out lightRay,lampRadius + .1f,CaptureMask)){
+						if(Physics.Raycast(new Ray(hitRaycast.point,toLampCentre),out lightRay,lampRadius + .1f,CaptureMask)){
 							if(lightRay.transform.tag == "lamp_bulb"){
 								lampDetected = hitRaycast.transform.parent;
 								if(!lampCollection.Contains(lampDetected)) lampCollection.Add(lampDetected);

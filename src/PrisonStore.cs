@@ -12,16 +12,16 @@ public class PrisonStore : MonoBehaviour {
 	void Start () 
 	{
 		// Expects every door as a direct child of the object named "doors".
-		Transform dl = GameObject.Find("doors").transform;
-		Transform[] tl = new Transform[dl.childCount];
+		Transform doorsRoot = GameObject.Find("doors").transform;
+		Transform[] doors = new Transform[doorsRoot.childCount];
 		
 		
-		for(int i = 0;i<dl.childCount;++i)
+		for(int i = 0;i<doorsRoot.childCount;++i)
 		{
-			tl[i] = dl.GetChild(i);
+			doors[i] = doorsRoot.GetChild(i);
 		}
 		
-		Door = BasicHelper.GetClosestTarget(this.transform.position, tl);
+		Door = BasicHelper.GetClosestTarget(this.transform.position, doors);
 	}
 
 	public void SetRealMainDoor()

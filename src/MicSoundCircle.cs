@@ -6,7 +6,7 @@ using System.Collections;
 /// the mic listens.
 /// </summary>
 public class MicSoundCircle : MonoBehaviour {
-	public const float LoudnessCap = 1.0f;
+	public const float MinSoundSize = 1.0f;
 	public bool UseMicListener;
 
 	public GameObject SoundPrefab;
@@ -54,8 +54,8 @@ public class MicSoundCircle : MonoBehaviour {
 		// Loudness below 10 gives 0, meaning no sound; above that it is loudness / 10 capped at
 		// 10: loudness 35 gives 3.5.
 		float size = mic.loudness / 10;
-		if(size >= LoudnessCap){
-			size = Mathf.Clamp(size, LoudnessCap, 10.0f);
+		if(size >= MinSoundSize){
+			size = Mathf.Clamp(size, MinSoundSize, 10.0f);
 		}
 		else{
 			size = 0;

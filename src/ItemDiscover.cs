@@ -90,10 +90,10 @@ public class ItemDiscover : MonoBehaviour {
 			}
 		}else{
 			// With nothing in sight, every child of GameItems that needs light is hidden.
-			Transform item = GameObject.Find("GameItems").transform;
-			for(int i=0; i < item.childCount; ++i){
-				if(!item.GetChild(i).GetComponent<ItemGet>().NoNeedLight)
-				item.GetChild(i).GetComponent<ItemGet>().Ready = false;
+			Transform gameItems = GameObject.Find("GameItems").transform;
+			for(int i=0; i < gameItems.childCount; ++i){
+				if(!gameItems.GetChild(i).GetComponent<ItemGet>().NoNeedLight)
+				gameItems.GetChild(i).GetComponent<ItemGet>().Ready = false;
 			}
 		}
 	}

@@ -14,7 +14,7 @@ public class OneSignal : MonoBehaviour
 namespace OneSignalPush.MiniJSON
 {
 	// OneSignalPlatform.cs imports this SDK namespace but uses nothing from it; a namespace needs one type to exist.
-	internal static class Json
+	internal static class Empty
 	{
 	}
 }
